@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static class CarUpgradesScene
+{
+	public static void Build ()
+	{
+	}
+}

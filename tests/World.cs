@@ -1,0 +1,64 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// A fresh world for each test: the engine stand-in reset with a new prefs file, the player data
+/// singleton and the game's static state forgotten, the phone stand-in cleared, the example's
+/// scenes registered.
+/// </summary>
+public static class World
+{
+	public static string PrefsPath;
+
+	public static void Fresh (bool loadMenu = true)
+	{
+		string dir = Path.Combine (Path.GetTempPath (), "racing-tests", Guid.NewGuid ().ToString ("N"));
+		Directory.CreateDirectory (dir);
+		PrefsPath = Path.Combine (dir, "prefs.txt");
+		Host.Reset (PrefsPath);
+		ForgetPlayerData ();
+		SetStatic (typeof (MainMenuManager), "SocialChecked", false);
+		SetStatic (typeof (MainMenuManager), "instance", null);
+		SetStatic (typeof (AppEventHandler), "instance", null);
+		LabCave.Bridge.ResetForTest ();
+		foreach (FieldInfo f in typeof (LabCave.Bridge).GetFields (BindingFlags.NonPublic | BindingFlags.Static))
+			if (typeof (Delegate).IsAssignableFrom (f.FieldType))
+				f.SetValue (null, null);
+		Scenes.Register ();
+		if (loadMenu)
+			Scenes.Start ();
+	}
+
+	/// <summary>The next SingletonManager.Instance loads the player data anew from PlayerPrefs.</summary>
+	public static void ForgetPlayerData ()
+	{
+		SetStatic (typeof (SingletonManager), "instance", null);
+	}
+
+	/// <summary>Runs the player's commands and returns what they printed.</summary>
+	public static string Run (params string[] commands)
+	{
+		StringWriter output = new StringWriter ();
+		TextWriter console = Console.Out;
+		TextWriter commandsOut = Commands.Out;
+		Console.SetOut (output);
+		Commands.Out = output;
+		try
+		{
+			foreach (string c in commands)
+				Commands.Run (c);
+		} finally
+		{
+			Console.SetOut (console);
+			Commands.Out = commandsOut;
+		}
+		return output.ToString ();
+	}
+
+	static void SetStatic (Type type, string name, object value)
+	{
+		type.GetField (name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static).SetValue (null, value);
+	}
+}
