@@ -80,8 +80,7 @@ public static class Commands
 	public static void Click (string target, string arg)
 	{
 		GameObject button = GameObject.Find (target);
-		Collider collider = button != null ? button.GetComponent<Collider> () : null;
-		if (button == null || (collider != null && !collider.enabled))
+		if (button == null || !Clickable (button))
 		{
 			Out.WriteLine ("no button for " + target + " on the screen");
 			return;
@@ -105,8 +104,26 @@ public static class Commands
 		object[] args = new object[ps.Length];
 		if (ps.Length == 1)
 			args [0] = Convert.ChangeType (arg, ps [0].ParameterType, CultureInfo.InvariantCulture);
-		method.Invoke (instance, args);
+		try
+		{
+			method.Invoke (instance, args);
+		} catch (TargetInvocationException e)
+		{
+			// As in Unity, an exception in a button's handler goes to the log and the game goes on.
+			Debug.LogException (e.InnerException ?? e);
+		}
 		Host.Step ();
+	}
+
+	/// <summary>
+	/// Whether a button's onClick fires: its collider (if any) takes touches and its NGUI button
+	/// component (if any) is enabled, as NGUI's UIButton asks before calling onClick.
+	/// </summary>
+	public static bool Clickable (GameObject button)
+	{
+		Collider collider = button.GetComponent<Collider> ();
+		UIButtonColor ngui = button.GetComponent<UIButtonColor> ();
+		return (collider == null || collider.enabled) && (ngui == null || ngui.enabled);
 	}
 
 	/// <summary>A finger (and the mouse) down at x, y for the given seconds, then up.</summary>
@@ -147,13 +164,18 @@ public static class Commands
 		Host.Step ();
 	}
 
-	/// <summary>What the screen shows: the scene, its active panels and labels, and the coins.</summary>
+	/// <summary>
+	/// What the screen shows: the scene, its active panels and labels, the buttons that a click
+	/// reaches now, the sounds playing, and the coins.
+	/// </summary>
 	public static string Show ()
 	{
 		StringBuilder s = new StringBuilder ();
 		s.AppendLine ("scene: " + Host.SceneName);
 		StringBuilder panels = new StringBuilder ();
 		StringBuilder labels = new StringBuilder ();
+		StringBuilder buttons = new StringBuilder ();
+		StringBuilder sounds = new StringBuilder ();
 		foreach (GameObject go in Host.SceneObjects)
 		{
 			if (!go.activeInHierarchy)
@@ -163,9 +185,16 @@ public static class Commands
 			UILabel label = go.GetComponent<UILabel> ();
 			if (label != null && label.enabled && label.text != "")
 				labels.Append (" " + go.name + "=\"" + label.text + "\"");
+			if (go.name.IndexOf ('.') > 0 && go.GetComponent<UIButtonColor> () != null && Clickable (go))
+				buttons.Append (" " + go.name);
+			AudioSource source = go.GetComponent<AudioSource> ();
+			if (source != null && source.isPlaying)
+				sounds.Append (" " + go.name + (source.mute ? " (muted)" : ""));
 		}
 		s.AppendLine ("panels:" + panels);
 		s.AppendLine ("labels:" + labels);
+		s.AppendLine ("buttons:" + buttons);
+		s.AppendLine ("sounds:" + sounds);
 		s.AppendLine ("coins: " + SingletonManager.Instance.CoinsEarned);
 		if (ShowLevel != null)
 			ShowLevel (s);

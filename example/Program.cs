@@ -19,6 +19,7 @@ public static class Program
 		Console.WriteLine ("log: " + Path.ChangeExtension (Path.GetFullPath (prefs), ".log"));
 		Scenes.Register ();
 		Scenes.Start ();
+		Host.Step ();   // the first frame (Start) runs before the player can touch anything
 		Console.WriteLine (Commands.Help);
 		string line;
 		while ((line = Console.ReadLine ()) != null && Commands.Run (line))

@@ -57,6 +57,19 @@ public static class SceneKit
 		return Button<UIButton> (target, parent);
 	}
 
+	/// <summary>An NGUI panel: a root that RefreshPanelNGUI and show look for.</summary>
+	public static GameObject Panel (string name, Transform parent)
+	{
+		GameObject go = Obj (name, parent);
+		go.AddComponent<UIPanel> ();
+		return go;
+	}
+
+	public static UISprite Sprite (string name, Transform parent)
+	{
+		return Add<UISprite> (name, parent);
+	}
+
 	public static UILabel Label (string name, Transform parent, string text = "")
 	{
 		UILabel label = Add<UILabel> (name, parent);

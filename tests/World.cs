@@ -17,6 +17,21 @@ public static class World
 		string dir = Path.Combine (Path.GetTempPath (), "racing-tests", Guid.NewGuid ().ToString ("N"));
 		Directory.CreateDirectory (dir);
 		PrefsPath = Path.Combine (dir, "prefs.txt");
+		Launch (loadMenu);
+	}
+
+	/// <summary>
+	/// The player leaves the app (it is paused, as Android does) and starts it again: a new process
+	/// with the same prefs file, so only what was saved is still there.
+	/// </summary>
+	public static void Restart ()
+	{
+		Host.PauseApplication (true);
+		Launch (true);
+	}
+
+	static void Launch (bool loadMenu)
+	{
 		Host.Reset (PrefsPath);
 		ForgetPlayerData ();
 		SetStatic (typeof (MainMenuManager), "SocialChecked", false);
@@ -28,7 +43,10 @@ public static class World
 				f.SetValue (null, null);
 		Scenes.Register ();
 		if (loadMenu)
+		{
 			Scenes.Start ();
+			Host.Step ();   // the menu's first frame (Start), as the player shows it before any command
+		}
 	}
 
 	/// <summary>The next SingletonManager.Instance loads the player data anew from PlayerPrefs.</summary>
