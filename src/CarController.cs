@@ -647,11 +647,12 @@ public class CarController : MonoBehaviour {
 					anim.SetBool("Jump",false);
 				}
 
-				// Flip count is evaluated before onLanding so listeners see the updated
-				// numOfBackFlips.
+				// Flip count and perfect landing are evaluated before onLanding so listeners see
+				// the updated numOfBackFlips and perfectLanding.
 				if (currentWheelsPlace == wheelsPlace.flying && airTime > timeBeforeLanding)
 				{
 					checkIfBackFlip ();
+					perfectLanding = airTimeForPerfectLanding > 1 && elapsedTimeForPerfectLanding == 0;
 					onLanding ();
 				}
 

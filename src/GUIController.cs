@@ -77,8 +77,9 @@ public class GUIController : MonoBehaviour
 		SingletonManager.Instance.RefreshPanelNGUI (inGameRoot);
 		SingletonManager.Instance.audioManager.SceneNeedsMute ();
 
-		// Only fuel loss is wired to an icon; LoseByLife has no subscription here.
+		// Both ways of losing show their icon; the spawned car's HealthController raises onLoseByLife.
 		SingletonManager.Instance.carController.onLoseByFuel += LoseByFuel;
+		SingletonManager.Instance.carController.GetComponent<HealthController> ().onLoseByLife += LoseByLife;
 		SingletonManager.Instance.carController.onLowFuel += LowLevelFuel;
 		SingletonManager.Instance.carController.onHighFuel += HighLevelFuel;
 

@@ -43,7 +43,11 @@ public class UITexture : UIWidget
 }
 
 /// <summary>The container that draws its widgets; the game only broadcasts to it.</summary>
-public class UIPanel : MonoBehaviour { }
+/// <summary>A panel; the game refreshes it by broadcasting Update, which here has nothing to redraw.</summary>
+public class UIPanel : MonoBehaviour
+{
+	void Update () { }
+}
 
 public class UIProgressBar : MonoBehaviour
 {

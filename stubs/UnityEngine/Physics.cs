@@ -1,7 +1,8 @@
-// Part of the stand-in for the Unity engine: physics. Rigidbodies and colliders hold their values;
-// AddForce/AddTorque gather what the next physics step applies (Physics.Simulate, called by the host
-// after each FixedUpdate). Colliders are world-axis boxes: the transform's position plus the scaled
-// center, with the scaled size. Raycast hits enabled non-trigger colliders of active objects (layer
+// Part of the stand-in for the Unity engine: physics, plain and 2D-ish (bodies move in x/y and turn
+// about z, as the level needs). Rigidbodies and colliders hold their values; AddForce/AddTorque gather
+// what the next physics step applies (Physics.Simulate, called by the host after each FixedUpdate).
+// Colliders are world-axis boxes: the transform's position plus the scaled center, with the scaled
+// size. Raycast hits enabled non-trigger colliders of active objects (layer
 // mask honoured, not the ones it starts inside); triggers send OnTriggerEnter/Exit(Collider) to both
 // objects when an enabled trigger starts/stops overlapping another enabled collider (not of the same
 // object or rigidbody).
@@ -163,8 +164,155 @@ namespace UnityEngine
             return list;
         }
 
-        /// <summary>The physics step after each FixedUpdate (moves bodies; to be filled in).</summary>
-        internal static void Simulate(float dt) { }
+        public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
+
+        // Plain choices of this stand-in: every body turns as if its mass sat 1 unit from its centre
+        // of mass, and a body lying on a static box loses speed along it at this rate (per second).
+        const float Gyration = 1f, Friction = 2f;
+
+        /// <summary>
+        /// The physics step after each FixedUpdate. Each non-kinematic Rigidbody: gathered forces,
+        /// gravity and the drive and brakes of its grounded wheels change its velocities; drag and
+        /// constraints apply; it moves and turns (about its centre of mass). Then its wheels hold it
+        /// up: a wheel is grounded when the top of a static box lies within radius + suspensionDistance
+        /// of its attachment point along the wheel's down, and the body is lifted (and its fall at that
+        /// point stopped) until the point rests radius + half the suspension above it. Its own solid
+        /// colliders are pushed out of static boxes along the axis of least overlap. Static: a solid
+        /// collider with no Rigidbody or a kinematic one.
+        /// </summary>
+        internal static void Simulate(float dt)
+        {
+            var solids = new List<(Collider c, Rigidbody rb)>();
+            foreach (Collider c in Colliders()) if (!c.isTrigger) solids.Add((c, c.Body));
+            var wheels = new List<WheelCollider>();
+            foreach (Object o in Host.Live(typeof(WheelCollider))) if (((WheelCollider)o).enabled) wheels.Add((WheelCollider)o);
+            foreach (Object o in Host.Live(typeof(Rigidbody)))
+            {
+                var rb = (Rigidbody)o;
+                if (!rb.isKinematic) Move(rb, dt, solids, wheels.FindAll(w => ReferenceEquals(w.Body, rb)));
+                rb.accel = rb.deltaV = rb.angAccel = rb.angDeltaV = Vector3.zero;
+            }
+        }
+
+        static void Move(Rigidbody rb, float dt, List<(Collider c, Rigidbody rb)> solids, List<WheelCollider> wheels)
+        {
+            float m = rb.mass > 0f ? rb.mass : 1f, inertia = m * Gyration * Gyration;
+            Transform t = rb.transform;
+            Vector3 v = rb.velocity + rb.accel * dt + rb.deltaV + (rb.useGravity ? gravity * dt : Vector3.zero);
+            Vector3 w = rb.angularVelocity + rb.angAccel * dt + rb.angDeltaV;
+            Vector3 fwd = t.forward;
+            foreach (WheelCollider wc in wheels)
+            {
+                if (!wc.isGrounded) continue;
+                float r = wc.radius > 0f ? wc.radius : 0.5f, stop = wc.brakeTorque / r / m * dt;
+                v += fwd * (wc.motorTorque / r / m * dt);
+                if (stop > 0f) v -= fwd * Mathf.Clamp(Vector3.Dot(v, fwd), -stop, stop);
+            }
+            v /= 1f + rb.drag * dt;
+            w /= 1f + rb.angularDrag * dt;
+            Freeze(rb.constraints, ref v, ref w);
+            t.position += v * dt;
+            Turn(rb, w * dt);
+
+            bool turns = (rb.constraints & RigidbodyConstraints.FreezeRotationZ) == 0;
+            for (int pass = 0; pass < 3; pass++)
+                foreach (WheelCollider wc in wheels)
+                {
+                    Vector3 p = wc.transform.position;
+                    if (!Ground(wc, rb, solids, out float dist)) continue;
+                    float lift = (wc.radius + wc.suspensionDistance * 0.5f - dist) * wc.transform.up.y;
+                    if (lift <= 0f) continue;
+                    float rx = p.x - t.TransformPoint(rb.centerOfMass).x, k = 1f / m + (turns ? rx * rx / inertia : 0f);
+                    float move = lift / k;
+                    t.position += Vector3.up * (move / m);
+                    if (turns) Turn(rb, new Vector3(0f, 0f, move * rx / inertia));
+                    float fall = v.y + (turns ? w.z * rx : 0f);
+                    if (fall >= 0f) continue;
+                    v.y -= fall / k / m;
+                    if (turns) w.z -= fall / k * rx / inertia;
+                }
+            foreach (WheelCollider wc in wheels)
+            {
+                bool grounded = Ground(wc, rb, solids, out float dist) && dist <= wc.radius + wc.suspensionDistance;
+                wc.SetGround(grounded, wc.transform.position - wc.transform.up * (dist - wc.radius));
+            }
+
+            foreach (var own in solids)
+            {
+                if (!ReferenceEquals(own.rb, rb)) continue;
+                foreach (var other in solids)
+                {
+                    if (!Static(other.rb, rb)) continue;
+                    Bounds a = own.c.bounds, b = other.c.bounds;
+                    float ox = Math.Min(a.max.x, b.max.x) - Math.Max(a.min.x, b.min.x);
+                    float oy = Math.Min(a.max.y, b.max.y) - Math.Max(a.min.y, b.min.y);
+                    float oz = Math.Min(a.max.z, b.max.z) - Math.Max(a.min.z, b.min.z);
+                    if (ox <= 0f || oy <= 0f || oz <= 0f) continue;
+                    if (oy <= ox)
+                    {
+                        float up = a.center.y >= b.center.y ? 1f : -1f;
+                        t.position += Vector3.up * (up * oy);
+                        if (v.y * up < 0f) v.y = 0f;
+                        if (up > 0f) { v.x /= 1f + Friction * dt; v.z /= 1f + Friction * dt; w /= 1f + Friction * dt; }
+                    }
+                    else
+                    {
+                        float side = a.center.x >= b.center.x ? 1f : -1f;
+                        t.position += Vector3.right * (side * ox);
+                        if (v.x * side < 0f) v.x = 0f;
+                    }
+                }
+            }
+            Freeze(rb.constraints, ref v, ref w);
+            rb.velocity = v;
+            rb.angularVelocity = w;
+        }
+
+        static bool Static(Rigidbody other, Rigidbody self) => (object)other == null || (!ReferenceEquals(other, self) && other.isKinematic);
+
+        /// <summary>The distance along the wheel's down (-up) from its attachment point to the nearest top
+        /// of a static box (negative, down to -(radius + suspensionDistance), for a wheel sunk into it);
+        /// none when the wheel does not point down (an overturned car lies on its own colliders).</summary>
+        static bool Ground(WheelCollider wc, Rigidbody rb, List<(Collider c, Rigidbody rb)> solids, out float dist)
+        {
+            Vector3 p = wc.transform.position, down = -wc.transform.up;
+            float reach = wc.radius + wc.suspensionDistance;
+            dist = float.PositiveInfinity;
+            if (down.y > -0.3f) return false;
+            foreach (var s in solids)
+            {
+                if (!Static(s.rb, rb)) continue;
+                Bounds b = s.c.bounds;
+                float d = (b.max.y - p.y) / down.y;
+                Vector3 q = p + down * d;
+                if (d < -reach || d >= dist || q.x < b.min.x || q.x > b.max.x || q.z < b.min.z || q.z > b.max.z) continue;
+                dist = d;
+            }
+            return dist < float.PositiveInfinity;
+        }
+
+        /// <summary>Turns the body about its centre of mass by the angle vector (radians, world axes).</summary>
+        static void Turn(Rigidbody rb, Vector3 angle)
+        {
+            float a = angle.magnitude;
+            if (a < 1e-9f) return;
+            Transform t = rb.transform;
+            Vector3 com = t.TransformPoint(rb.centerOfMass);
+            Quaternion d = Quaternion.AngleAxis(a * Mathf.Rad2Deg, angle / a);
+            Vector3 arm = d * (t.position - com);
+            t.rotation = d * t.rotation;
+            t.position = com + arm;
+        }
+
+        static void Freeze(RigidbodyConstraints f, ref Vector3 v, ref Vector3 w)
+        {
+            if ((f & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0f;
+            if ((f & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0f;
+            if ((f & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0f;
+            if ((f & RigidbodyConstraints.FreezeRotationX) != 0) w.x = 0f;
+            if ((f & RigidbodyConstraints.FreezeRotationY) != 0) w.y = 0f;
+            if ((f & RigidbodyConstraints.FreezeRotationZ) != 0) w.z = 0f;
+        }
 
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
