@@ -9,7 +9,6 @@ public class MegaKnot
 {
 	public Vector3 p;
 
-	public MegaKnot () { }
 	public MegaKnot (Vector3 p) { this.p = p; }
 }
 

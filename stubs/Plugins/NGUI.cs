@@ -11,7 +11,6 @@ public class UIWidget : MonoBehaviour
 	[Serializable]
 	public class AnchorPoint
 	{
-		public Transform target;
 		public float relative;
 		public int absolute;
 
@@ -195,12 +194,6 @@ public abstract class UITweener : MonoBehaviour
 	protected float mFactor;
 	protected float mDirection = 1f;
 
-	public float tweenFactor
-	{
-		get { return mFactor; }
-		set { mFactor = Clamp01 (value); Sample (mFactor, false); }
-	}
-
 	protected virtual void Update ()
 	{
 		mFactor += (duration > 0f ? Time.deltaTime / duration : 1f) * mDirection;
@@ -319,20 +312,6 @@ public class TweenVolume : UITweener
 {
 	public float from = 0f;
 	public float to = 1f;
-
-	public float value
-	{
-		get
-		{
-			AudioSource s = GetComponent<AudioSource> ();
-			return s != null ? s.volume : 0f;
-		}
-		set
-		{
-			AudioSource s = GetComponent<AudioSource> ();
-			if (s != null) s.volume = value;
-		}
-	}
 
 	protected override void OnUpdate (float factor, bool isFinished)
 	{

@@ -14,16 +14,12 @@ namespace UnityEngine
         public Transform transform => go?.transform;
         public string tag { get => go.tag; set => go.tag = value; }
 
-        public Component GetComponent(Type type) => go.GetComponent(type);
         public T GetComponent<T>() => go.GetComponent<T>();
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
 
-        public void SendMessage(string methodName) => go.SendMessage(methodName);
-        public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
         public void BroadcastMessage(string methodName) => go.BroadcastMessage(methodName);
-        public void BroadcastMessage(string methodName, object value) => go.BroadcastMessage(methodName, value);
     }
 
     public class Behaviour : Component
@@ -61,7 +57,6 @@ namespace UnityEngine
         public Vector3 localPosition { get => lp; set => lp = value; }
         public Quaternion localRotation { get => lr; set => lr = value; }
         public Vector3 localScale { get => ls; set => ls = value; }
-        public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
 
         internal Vector3 lossyScale => (object)parentT == null ? ls : Vector3.Scale(parentT.lossyScale, ls);
 
@@ -77,7 +72,6 @@ namespace UnityEngine
             set => lr = (object)parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value;
         }
 
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 right => rotation * Vector3.right;
         public Vector3 up => rotation * Vector3.up;

@@ -18,8 +18,6 @@ namespace UnityEngine
         public Transform transform { get; }
         public bool activeSelf { get; internal set; } = true;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             objName = name;
@@ -116,12 +114,10 @@ namespace UnityEngine
 
         /// <summary>Calls the named method (whatever its access) on every MonoBehaviour of this active object.</summary>
         public void SendMessage(string methodName) => Host.Send(this, methodName, null, false, false, true);
-        public void SendMessage(string methodName, object value) => Host.Send(this, methodName, value, true, false, true);
         public void SendMessage(string methodName, object value, SendMessageOptions options) => Host.Send(this, methodName, value, true, false, options == SendMessageOptions.RequireReceiver);
 
         /// <summary>SendMessage to this object and all its active descendants.</summary>
         public void BroadcastMessage(string methodName) => Host.Send(this, methodName, null, false, true, true);
-        public void BroadcastMessage(string methodName, object value) => Host.Send(this, methodName, value, true, true, true);
 
         /// <summary>The first active scene object with this name (creation order), or null.</summary>
         public static GameObject Find(string name)

@@ -11,31 +11,6 @@ namespace UnityEngine
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
 
-        public static Vector2 zero => new Vector2(0, 0);
-        public static Vector2 one => new Vector2(1, 1);
-        public static Vector2 up => new Vector2(0, 1);
-        public static Vector2 down => new Vector2(0, -1);
-        public static Vector2 right => new Vector2(1, 0);
-        public static Vector2 left => new Vector2(-1, 0);
-
-        public float sqrMagnitude => x * x + y * y;
-        public float magnitude => (float)Math.Sqrt(x * x + y * y);
-        public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
-        public void Normalize() { this = normalized; }
-
-        public static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
-        public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
-        public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
-
-        public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
-        public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-        public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
-        public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-        public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
-        public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
-        public static bool operator ==(Vector2 a, Vector2 b) => (a - b).sqrMagnitude < 1e-10f;
-        public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
-        public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
 
         public override bool Equals(object o) => o is Vector2 v && x.Equals(v.x) && y.Equals(v.y);
@@ -60,46 +35,20 @@ namespace UnityEngine
         public static Vector3 up => new Vector3(0, 1, 0);
         public static Vector3 down => new Vector3(0, -1, 0);
         public static Vector3 right => new Vector3(1, 0, 0);
-        public static Vector3 left => new Vector3(-1, 0, 0);
         public static Vector3 forward => new Vector3(0, 0, 1);
-        public static Vector3 back => new Vector3(0, 0, -1);
 
         public float sqrMagnitude => x * x + y * y + z * z;
         public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
         public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
         public void Normalize() { this = normalized; }
-        public void Set(float nx, float ny, float nz) { x = nx; y = ny; z = nz; }
 
         public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
         public static Vector3 Cross(Vector3 a, Vector3 b) =>
             new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
         public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
-        public static float Magnitude(Vector3 v) => v.magnitude;
-        public static Vector3 Normalize(Vector3 v) => v.normalized;
         public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
-        public static Vector3 Min(Vector3 a, Vector3 b) => new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z));
-        public static Vector3 Max(Vector3 a, Vector3 b) => new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z));
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
         public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) => a + (b - a) * t;
-        public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDelta)
-        {
-            Vector3 d = target - current; float m = d.magnitude;
-            return (m <= maxDelta || m == 0f) ? target : current + d / m * maxDelta;
-        }
-        public static Vector3 Project(Vector3 v, Vector3 onNormal)
-        {
-            float s = Dot(onNormal, onNormal);
-            return s < 1e-12f ? zero : onNormal * (Dot(v, onNormal) / s);
-        }
-        public static Vector3 ProjectOnPlane(Vector3 v, Vector3 planeNormal) => v - Project(v, planeNormal);
-        public static Vector3 ClampMagnitude(Vector3 v, float max) => v.sqrMagnitude > max * max ? v.normalized * max : v;
-        /// <summary>Unsigned angle in degrees between two directions.</summary>
-        public static float Angle(Vector3 from, Vector3 to)
-        {
-            float d = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
-            if (d < 1e-15f) return 0f;
-            return (float)Math.Acos(Mathf.Clamp(Dot(from, to) / d, -1f, 1f)) * Mathf.Rad2Deg;
-        }
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
@@ -134,15 +83,6 @@ namespace UnityEngine
             double h = angle * Mathf.Deg2Rad * 0.5;
             float s = (float)Math.Sin(h);
             return new Quaternion(n.x * s, n.y * s, n.z * s, (float)Math.Cos(h));
-        }
-
-        public void ToAngleAxis(out float angle, out Vector3 axis)
-        {
-            Quaternion q = Normalize(this);
-            if (q.w < 0) q = new Quaternion(-q.x, -q.y, -q.z, -q.w);
-            angle = 2f * (float)Math.Acos(Mathf.Clamp(q.w, -1f, 1f)) * Mathf.Rad2Deg;
-            float s = (float)Math.Sqrt(Math.Max(0.0, 1.0 - q.w * q.w));
-            axis = s < 1e-6f ? Vector3.right : new Vector3(q.x / s, q.y / s, q.z / s);
         }
 
         /// <summary>Rotation by z degrees around z, then x around x, then y around y (q = qy * qx * qz).</summary>
@@ -187,7 +127,6 @@ namespace UnityEngine
             float m = (float)Math.Sqrt(Dot(q, q));
             return m < 1e-6f ? identity : new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
         }
-        public Quaternion normalized => Normalize(this);
 
         /// <summary>Angle in degrees between two rotations (0..180).</summary>
         public static float Angle(Quaternion a, Quaternion b)
@@ -208,18 +147,8 @@ namespace UnityEngine
             float wa = (float)(Math.Sin((1 - t) * th) / s), wb = (float)(Math.Sin(t * th) / s);
             return new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb);
         }
-        public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
-        {
-            if (Dot(a, b) < 0f) b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-            return LerpRaw(a, b, Mathf.Clamp01(t));
-        }
         static Quaternion LerpRaw(Quaternion a, Quaternion b, float t) =>
             Normalize(new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
-        public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegrees)
-        {
-            float angle = Angle(from, to);
-            return angle == 0f ? to : SlerpUnclamped(from, to, Math.Min(1f, maxDegrees / angle));
-        }
 
         /// <summary>Rotation that turns from into the direction of to (shortest arc).</summary>
         public static Quaternion FromToRotation(Vector3 from, Vector3 to)
@@ -288,10 +217,6 @@ namespace UnityEngine
             return v + q.w * t + Vector3.Cross(u, t);
         }
 
-        /// <summary>Equal when they are the same rotation (q and -q alike), within float error.</summary>
-        public static bool operator ==(Quaternion a, Quaternion b) => Math.Abs(Dot(a, b)) > 0.999999f;
-        public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
-
         public override bool Equals(object o) => o is Quaternion q && x.Equals(q.x) && y.Equals(q.y) && z.Equals(q.z) && w.Equals(q.w);
         public override int GetHashCode() => HashCode.Combine(x, y, z, w);
         public override string ToString() =>
@@ -303,54 +228,16 @@ namespace UnityEngine
         public const float PI = (float)Math.PI;
         public const float Deg2Rad = PI / 180f;
         public const float Rad2Deg = 180f / PI;
-        public const float Infinity = float.PositiveInfinity;
-        public const float NegativeInfinity = float.NegativeInfinity;
-        public static readonly float Epsilon = float.Epsilon;
 
         public static float Abs(float f) => Math.Abs(f);
         public static int Abs(int i) => Math.Abs(i);
-        public static float Min(float a, float b) => a < b ? a : b;
-        public static int Min(int a, int b) => a < b ? a : b;
-        public static float Max(float a, float b) => a > b ? a : b;
-        public static int Max(int a, int b) => a > b ? a : b;
-        public static float Sqrt(float f) => (float)Math.Sqrt(f);
-        public static float Pow(float f, float p) => (float)Math.Pow(f, p);
         public static float Sin(float f) => (float)Math.Sin(f);
-        public static float Cos(float f) => (float)Math.Cos(f);
-        public static float Tan(float f) => (float)Math.Tan(f);
-        public static float Asin(float f) => (float)Math.Asin(f);
-        public static float Acos(float f) => (float)Math.Acos(f);
-        public static float Atan(float f) => (float)Math.Atan(f);
-        public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
-        public static float Floor(float f) => (float)Math.Floor(f);
-        public static float Ceil(float f) => (float)Math.Ceiling(f);
-        /// <summary>Nearest whole number; a .5 goes to the even one.</summary>
-        public static float Round(float f) => (float)Math.Round(f);
-        public static int FloorToInt(float f) => (int)Math.Floor(f);
-        public static int CeilToInt(float f) => (int)Math.Ceiling(f);
         public static int RoundToInt(float f) => (int)Math.Round(f);
-        /// <summary>1 for zero or positive, -1 for negative.</summary>
-        public static float Sign(float f) => f >= 0f ? 1f : -1f;
         public static float Clamp(float v, float min, float max) => v < min ? min : (v > max ? max : v);
-        public static int Clamp(int v, int min, int max) => v < min ? min : (v > max ? max : v);
         public static float Clamp01(float v) => v < 0f ? 0f : (v > 1f ? 1f : v);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-        public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
-        public static float InverseLerp(float a, float b, float v) => a == b ? 0f : Clamp01((v - a) / (b - a));
-        public static float MoveTowards(float current, float target, float maxDelta) =>
-            Math.Abs(target - current) <= maxDelta ? target : current + Sign(target - current) * maxDelta;
-        public static bool Approximately(float a, float b) =>
-            Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8f);
         /// <summary>t wrapped into [0, length).</summary>
         public static float Repeat(float t, float length) => Clamp(t - (float)Math.Floor(t / length) * length, 0f, length);
-        public static float PingPong(float t, float length) { t = Repeat(t, length * 2f); return length - Math.Abs(t - length); }
-        /// <summary>Shortest difference between two angles in degrees, in [-180, 180].</summary>
-        public static float DeltaAngle(float current, float target)
-        {
-            float d = Repeat(target - current, 360f);
-            return d > 180f ? d - 360f : d;
-        }
-        public static float LerpAngle(float a, float b, float t) => a + DeltaAngle(a, b) * Clamp01(t);
 
         internal static string F1(float f) => f.ToString("F1", CultureInfo.InvariantCulture);
     }
@@ -365,28 +252,16 @@ namespace UnityEngine
         public static Color black => new Color(0, 0, 0, 1);
         public static Color red => new Color(1, 0, 0, 1);
         public static Color green => new Color(0, 1, 0, 1);
-        public static Color blue => new Color(0, 0, 1, 1);
         public static Color yellow => new Color(1f, 0.92156863f, 0.015686275f, 1f);
         public static Color cyan => new Color(0, 1, 1, 1);
-        public static Color magenta => new Color(1, 0, 1, 1);
         public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1);
         public static Color grey => gray;
-        public static Color clear => new Color(0, 0, 0, 0);
 
         public static Color Lerp(Color x, Color y, float t)
         {
             t = Mathf.Clamp01(t);
             return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
         }
-        public static Color operator +(Color x, Color y) => new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a);
-        public static Color operator -(Color x, Color y) => new Color(x.r - y.r, x.g - y.g, x.b - y.b, x.a - y.a);
-        public static Color operator *(Color x, Color y) => new Color(x.r * y.r, x.g * y.g, x.b * y.b, x.a * y.a);
-        public static Color operator *(Color x, float f) => new Color(x.r * f, x.g * f, x.b * f, x.a * f);
-        public static Color operator *(float f, Color x) => x * f;
-        public static Color operator /(Color x, float f) => new Color(x.r / f, x.g / f, x.b / f, x.a / f);
-        public static bool operator ==(Color x, Color y) =>
-            Math.Abs(x.r - y.r) < 1e-5f && Math.Abs(x.g - y.g) < 1e-5f && Math.Abs(x.b - y.b) < 1e-5f && Math.Abs(x.a - y.a) < 1e-5f;
-        public static bool operator !=(Color x, Color y) => !(x == y);
 
         public override bool Equals(object o) => o is Color c && r.Equals(c.r) && g.Equals(c.g) && b.Equals(c.b) && a.Equals(c.a);
         public override int GetHashCode() => HashCode.Combine(r, g, b, a);
@@ -402,11 +277,7 @@ namespace UnityEngine
         public float yMin => y;
         public float xMax => x + width;
         public float yMax => y + height;
-        public Vector2 position => new Vector2(x, y);
-        public Vector2 size => new Vector2(width, height);
-        public Vector2 center => new Vector2(x + width / 2f, y + height / 2f);
         public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
-        public bool Contains(Vector3 p) => Contains(new Vector2(p.x, p.y));
 
         public static bool operator ==(Rect a, Rect b) => a.x == b.x && a.y == b.y && a.width == b.width && a.height == b.height;
         public static bool operator !=(Rect a, Rect b) => !(a == b);
@@ -423,16 +294,11 @@ namespace UnityEngine
         public Bounds(Vector3 center, Vector3 size) { m_Center = center; m_Extents = size * 0.5f; }
 
         public Vector3 center { get => m_Center; set => m_Center = value; }
-        public Vector3 extents { get => m_Extents; set => m_Extents = value; }
         public Vector3 size { get => m_Extents * 2f; set => m_Extents = value * 0.5f; }
         public Vector3 min { get => m_Center - m_Extents; set => SetMinMax(value, max); }
         public Vector3 max { get => m_Center + m_Extents; set => SetMinMax(min, value); }
 
         public void SetMinMax(Vector3 min, Vector3 max) { m_Extents = (max - min) * 0.5f; m_Center = min + m_Extents; }
-        public void Encapsulate(Vector3 p) => SetMinMax(Vector3.Min(min, p), Vector3.Max(max, p));
-        public void Encapsulate(Bounds b) { Encapsulate(b.min); Encapsulate(b.max); }
-        public void Expand(float amount) => m_Extents += Vector3.one * (amount * 0.5f);
-        public void Expand(Vector3 amount) => m_Extents += amount * 0.5f;
 
         public bool Contains(Vector3 p)
         {
@@ -444,9 +310,6 @@ namespace UnityEngine
             Vector3 lo = min, hi = max, blo = b.min, bhi = b.max;
             return lo.x <= bhi.x && hi.x >= blo.x && lo.y <= bhi.y && hi.y >= blo.y && lo.z <= bhi.z && hi.z >= blo.z;
         }
-        /// <summary>The point of the box nearest to p (p itself when inside).</summary>
-        public Vector3 ClosestPoint(Vector3 p) => Vector3.Min(Vector3.Max(p, min), max);
-        public float SqrDistance(Vector3 p) => (ClosestPoint(p) - p).sqrMagnitude;
 
         /// <summary>Ray against the box (slabs); distance along the ray to the entry point, 0 when it starts inside.</summary>
         public bool IntersectRay(Ray ray, out float distance)
@@ -470,7 +333,6 @@ namespace UnityEngine
             distance = Math.Max(tMin, 0f);
             return true;
         }
-        public bool IntersectRay(Ray ray) => IntersectRay(ray, out _);
 
         public static bool operator ==(Bounds a, Bounds b) => a.m_Center == b.m_Center && a.m_Extents == b.m_Extents;
         public static bool operator !=(Bounds a, Bounds b) => !(a == b);
@@ -496,29 +358,14 @@ namespace UnityEngine
         static System.Random rng = new System.Random();
 
         public static void InitState(int seed) { rng = new System.Random(seed); }
-        /// <summary>In [0, 1).</summary>
-        public static float value => (float)rng.NextDouble();
-        /// <summary>A float between min and max.</summary>
-        public static float Range(float min, float max) => min + (max - min) * value;
         /// <summary>An int in [min, max): the upper bound is left out; min when max &lt;= min.</summary>
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
-        public static Vector3 insideUnitSphere
-        {
-            get
-            {
-                Vector3 p;
-                do p = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)); while (p.sqrMagnitude > 1f);
-                return p;
-            }
-        }
-        public static Vector3 onUnitSphere { get { Vector3 p; do p = insideUnitSphere; while (p.sqrMagnitude < 1e-4f); return p.normalized; } }
-        public static Quaternion rotation => Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f));
     }
 
     // ---- Attributes: inspector hints (no effect here) and component requirements (read by AddComponent). ----
 
     [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
-    public abstract class PropertyAttribute : Attribute { public int order { get; set; } }
+    public abstract class PropertyAttribute : Attribute { }
 
     [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = true)]
     public class HeaderAttribute : PropertyAttribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
@@ -527,7 +374,6 @@ namespace UnityEngine
     public class SpaceAttribute : PropertyAttribute
     {
         public readonly float height;
-        public SpaceAttribute() { height = 8f; }
         public SpaceAttribute(float height) { this.height = height; }
     }
 
@@ -536,17 +382,6 @@ namespace UnityEngine
     {
         public readonly float min, max;
         public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
-    }
-
-    [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
-    public class TooltipAttribute : PropertyAttribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
-
-    [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
-    public class TextAreaAttribute : PropertyAttribute
-    {
-        public readonly int minLines, maxLines;
-        public TextAreaAttribute() { minLines = 3; maxLines = 3; }
-        public TextAreaAttribute(int minLines, int maxLines) { this.minLines = minLines; this.maxLines = maxLines; }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
@@ -562,9 +397,7 @@ namespace UnityEngine
     public sealed class AddComponentMenu : Attribute
     {
         public readonly string componentMenu;
-        public readonly int componentOrder;
         public AddComponentMenu(string menuName) { componentMenu = menuName; }
-        public AddComponentMenu(string menuName, int order) { componentMenu = menuName; componentOrder = order; }
     }
 
     /// <summary>AddComponent of a class carrying it first adds each of these components that is missing.</summary>
@@ -573,9 +406,6 @@ namespace UnityEngine
     {
         public Type m_Type0, m_Type1, m_Type2;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
-            : this(requiredComponent, requiredComponent2) { m_Type2 = requiredComponent3; }
 
         /// <summary>The required types that are set, in order.</summary>
         public Type[] Types

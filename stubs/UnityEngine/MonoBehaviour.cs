@@ -20,7 +20,6 @@ namespace UnityEngine
         }
 
         public Coroutine StartCoroutine(IEnumerator routine) => Coroutines.Start(this, routine, null);
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
 
         /// <summary>Starts the named IEnumerator method with the argument; StopCoroutine(methodName) stops it.</summary>
         public Coroutine StartCoroutine(string methodName, object value)

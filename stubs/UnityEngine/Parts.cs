@@ -145,10 +145,9 @@ namespace UnityEngine
     public class TextMesh : Component
     {
         public string text { get; set; } = "";
-        public Color color { get; set; } = Color.white;
     }
 
-    public enum TextureWrapMode { Repeat, Clamp }
+    public enum TextureWrapMode { Repeat }
 
     public class Texture : Object
     {

@@ -11,14 +11,13 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Force, Acceleration, Impulse }
 
     [Flags]
     public enum RigidbodyConstraints
     {
         None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
-        FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-        FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+        FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64
     }
 
     public class Rigidbody : Component
