@@ -139,7 +139,6 @@ public static class Commands
 		Host.SetMouse (p, true);
 		Host.SetTouches (new Touch { position = p, phase = TouchPhase.Began });
 		Host.Step ();
-		Host.SetTouches (new Touch { position = p, phase = TouchPhase.Stationary });
 		Host.Run (seconds);
 		if (pedal)
 			pedal.SendMessage ("OnPress", false, SendMessageOptions.DontRequireReceiver);
@@ -155,8 +154,6 @@ public static class Commands
 	{
 		float y = Screen.height / 2;
 		Host.SetTouches (new Touch { position = new Vector2 (x1, y), phase = TouchPhase.Began });
-		Host.Step ();
-		Host.SetTouches (new Touch { position = new Vector2 (x2, y), deltaPosition = new Vector2 (x2 - x1, 0), phase = TouchPhase.Moved });
 		Host.Step ();
 		Host.SetTouches (new Touch { position = new Vector2 (x2, y), phase = TouchPhase.Ended });
 		Host.Step ();

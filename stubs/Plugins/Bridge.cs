@@ -47,7 +47,6 @@ namespace LabCave
 		public static readonly List<string> UnlockedAchievements = new List<string> ();
 
 		public static bool IsStoreLoaded { get; private set; }
-		public static bool SignedIn { get; private set; }
 		public static bool IsConnected
 		{
 			get { return Application.internetReachability != NetworkReachability.NotReachable; }
@@ -141,10 +140,10 @@ namespace LabCave
 
 		public static void initGameCenterManager ()
 		{
-			SignedIn = IsConnected;
-			Phone (SignedIn ? "Google Play Games: signed in as the local player" : "Google Play Games: sign-in failed, no connection");
+			bool signedIn = IsConnected;
+			Phone (signedIn ? "Google Play Games: signed in as the local player" : "Google Play Games: sign-in failed, no connection");
 			Action<bool> a = OnPlayerAuthenticated;
-			if (a != null) a (SignedIn);
+			if (a != null) a (signedIn);
 		}
 
 		public static void reportScore (long score, string leaderboardId)
@@ -202,13 +201,12 @@ namespace LabCave
 
 		public static void showMessage (string title, string text) { Phone (title + ": " + text); }
 
-		/// <summary>Test-only: store unloaded and unpaid, nothing owned or fetched, signed out, no scores,
+		/// <summary>Test-only: store unloaded and unpaid, nothing owned or fetched, no scores,
 		/// achievements or open dialog. Event handlers stay.</summary>
 		public static void ResetForTest ()
 		{
 			StorePays = false;
 			IsStoreLoaded = false;
-			SignedIn = false;
 			owned.Clear ();
 			fetchedAds.Clear ();
 			ReportedScores.Clear ();
@@ -231,19 +229,17 @@ namespace AlleTro
 	/// <summary>A native message box with one OK button.</summary>
 	public class Message
 	{
-		public string title, message;
-
 		public static Message Create (string title, string message)
 		{
 			Console.WriteLine ("[phone] " + title + ": " + message);
-			return new Message { title = title, message = message };
+			return new Message ();
 		}
 	}
 
 	/// <summary>A native yes/no dialog; it stays Open until Answer closes it and raises OnComplete.</summary>
 	public class Dialog
 	{
-		public string title, message, yes, no;
+		public string yes, no;
 		public event Action<bool> OnComplete;
 
 		public static Dialog Open { get; internal set; }
@@ -251,7 +247,7 @@ namespace AlleTro
 		public static Dialog Create (string title, string message, string yes, string no)
 		{
 			Console.WriteLine ("[phone] dialog: " + title + ": " + message + " [" + yes + " / " + no + "]");
-			Open = new Dialog { title = title, message = message, yes = yes, no = no };
+			Open = new Dialog { yes = yes, no = no };
 			return Open;
 		}
 

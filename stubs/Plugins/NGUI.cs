@@ -7,16 +7,14 @@ using UnityEngine;
 /// <summary>Base of the drawn UI elements: a colour and the left/right anchors.</summary>
 public class UIWidget : MonoBehaviour
 {
-	/// <summary>One edge's anchor: a relative point of the target plus a pixel offset.</summary>
+	/// <summary>One edge's anchor: a pixel offset from the target.</summary>
 	[Serializable]
 	public class AnchorPoint
 	{
-		public float relative;
 		public int absolute;
 
 		public void Set (float relative, float absolute)
 		{
-			this.relative = relative;
 			this.absolute = (int)Math.Floor (absolute + 0.5f);
 		}
 	}
@@ -41,7 +39,6 @@ public class UITexture : UIWidget
 	public Texture mainTexture;
 }
 
-/// <summary>The container that draws its widgets; the game only broadcasts to it.</summary>
 /// <summary>A panel; the game refreshes it by broadcasting Update, which here has nothing to redraw.</summary>
 public class UIPanel : MonoBehaviour
 {
@@ -62,15 +59,14 @@ public class UIProgressBar : MonoBehaviour
 }
 
 /// <summary>
-/// Tints its tween target by state (normal, hover, pressed, disabled) through a TweenColor when it
-/// gets the OnHover/OnPress/OnDragOver/OnDragOut messages of the UI camera.
+/// Tints its tween target by state (normal, pressed, disabled) through a TweenColor when it gets the
+/// OnPress message of the UI camera. On a touch screen no hover or drag messages come.
 /// </summary>
 public class UIButtonColor : MonoBehaviour
 {
 	public enum State { Normal, Hover, Pressed, Disabled }
 
 	public GameObject tweenTarget;
-	public Color hover = new Color (0.88f, 0.78f, 0.59f, 1f);
 	public Color pressed = new Color (0.72f, 0.64f, 0.48f, 1f);
 	public Color disabledColor = Color.grey;
 	public float duration = 0.2f;
@@ -115,25 +111,16 @@ public class UIButtonColor : MonoBehaviour
 		mDefaultColor = w != null ? w.color : Color.white;
 	}
 
-	protected virtual void OnHover (bool isOver)
-	{
-		if (isEnabled) SetState (isOver ? State.Hover : State.Normal, false);
-	}
+	protected virtual void OnHover (bool isOver) { }
 
 	protected virtual void OnPress (bool isPressed)
 	{
 		if (isEnabled) SetState (isPressed ? State.Pressed : State.Normal, false);
 	}
 
-	protected virtual void OnDragOver ()
-	{
-		if (isEnabled) SetState (State.Pressed, false);
-	}
+	protected virtual void OnDragOver () { }
 
-	protected virtual void OnDragOut ()
-	{
-		if (isEnabled) SetState (State.Normal, false);
-	}
+	protected virtual void OnDragOut () { }
 
 	public virtual void SetState (State state, bool instant)
 	{
@@ -147,8 +134,7 @@ public class UIButtonColor : MonoBehaviour
 	public void UpdateColor (bool instant)
 	{
 		Init ();
-		Color c = mState == State.Hover ? hover
-			: mState == State.Pressed ? pressed
+		Color c = mState == State.Pressed ? pressed
 			: mState == State.Disabled ? disabledColor
 			: mDefaultColor;
 		TweenColor tc = TweenColor.Begin (tweenTarget, duration, c);
@@ -187,7 +173,7 @@ public class UIButton : UIButtonColor
 /// </summary>
 public abstract class UITweener : MonoBehaviour
 {
-	public enum Style { Once, Loop, PingPong }
+	public enum Style { Once, PingPong }
 
 	public Style style = Style.Once;
 	public float duration = 1f;
@@ -198,12 +184,7 @@ public abstract class UITweener : MonoBehaviour
 	{
 		mFactor += (duration > 0f ? Time.deltaTime / duration : 1f) * mDirection;
 		bool finished = false;
-		if (style == Style.Loop)
-		{
-			if (mFactor > 1f) mFactor -= (float)Math.Floor (mFactor);
-			else if (mFactor < 0f) mFactor += 1f - (float)Math.Floor (mFactor + 1f);
-		}
-		else if (style == Style.PingPong)
+		if (style == Style.PingPong)
 		{
 			if (mFactor > 1f) { mFactor = 2f - mFactor; mDirection = -mDirection; }
 			else if (mFactor < 0f) { mFactor = -mFactor; mDirection = -mDirection; }
@@ -272,37 +253,22 @@ public class TweenColor : UITweener
 {
 	public Color from = Color.white;
 	public Color to = Color.white;
-	Color mColor = Color.white;   // kept when the object has no widget
 
 	public Color value
 	{
-		get
-		{
-			UIWidget w = GetComponent<UIWidget> ();
-			return w != null ? w.color : mColor;
-		}
-		set
-		{
-			UIWidget w = GetComponent<UIWidget> ();
-			if (w != null) w.color = value;
-			mColor = value;
-		}
+		get { return GetComponent<UIWidget> ().color; }
+		set { GetComponent<UIWidget> ().color = value; }
 	}
 
 	protected override void OnUpdate (float factor, bool isFinished) { value = Color.Lerp (from, to, factor); }
 
-	/// <summary>Starts a colour tween on go from its current colour to color; a zero duration sets it at once.</summary>
+	/// <summary>Starts a colour tween on go from its current colour to color.</summary>
 	public static TweenColor Begin (GameObject go, float duration, Color color)
 	{
 		if (go == null) return null;
 		TweenColor tc = Begin<TweenColor> (go, duration);
 		tc.from = tc.value;
 		tc.to = color;
-		if (duration <= 0f)
-		{
-			tc.Sample (1f, true);
-			tc.enabled = false;
-		}
 		return tc;
 	}
 }

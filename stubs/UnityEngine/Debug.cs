@@ -13,14 +13,10 @@ namespace UnityEngine
     {
         static StreamWriter writer;
 
-        /// <summary>Starts a fresh log at path (null: logging goes nowhere).</summary>
+        /// <summary>Starts a fresh log at path.</summary>
         internal static void Open(string path)
         {
             writer?.Dispose();
-            writer = null;
-            if (path == null) return;
-            string dir = Path.GetDirectoryName(Path.GetFullPath(path));
-            if (!string.IsNullOrEmpty(dir)) Directory.CreateDirectory(dir);
             writer = new StreamWriter(new FileStream(path, FileMode.Create, FileAccess.Write, FileShare.ReadWrite)) { AutoFlush = true };
         }
 
@@ -80,11 +76,7 @@ namespace UnityEngine
                 string text = v is float f ? f.ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(v, CultureInfo.InvariantCulture);
                 sb.Append(type).Append('\t').Append(Escape(k)).Append('\t').Append(Escape(text)).Append('\n');
             }
-            string dir = Path.GetDirectoryName(Path.GetFullPath(path));
-            if (!string.IsNullOrEmpty(dir)) Directory.CreateDirectory(dir);
-            string tmp = path + ".tmp";
-            File.WriteAllText(tmp, sb.ToString());
-            File.Move(tmp, path, true);
+            File.WriteAllText(path, sb.ToString());
         }
 
         static string Escape(string s) => s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r");

@@ -58,11 +58,10 @@ namespace UnityEngine
             if (destroyed) throw new InvalidOperationException("AddComponent on a destroyed GameObject");
             if (type == typeof(Transform)) return transform;
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type req in r.Types)
-                    if ((object)GetComponent(req) == null) AddComponent(req);
+                if ((object)GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
             var c = (Component)Activator.CreateInstance(type, true);
             Host.Attach(this, c);
-            Serializer.Init(c, 0);
+            Serializer.Init(c);
             if (c is MonoBehaviour b) Host.Appear(b);
             return c;
         }
@@ -114,7 +113,7 @@ namespace UnityEngine
 
         /// <summary>Calls the named method (whatever its access) on every MonoBehaviour of this active object.</summary>
         public void SendMessage(string methodName) => Host.Send(this, methodName, null, false, false, true);
-        public void SendMessage(string methodName, object value, SendMessageOptions options) => Host.Send(this, methodName, value, true, false, options == SendMessageOptions.RequireReceiver);
+        public void SendMessage(string methodName, object value, SendMessageOptions options) => Host.Send(this, methodName, value, true, false, false);
 
         /// <summary>SendMessage to this object and all its active descendants.</summary>
         public void BroadcastMessage(string methodName) => Host.Send(this, methodName, null, false, true, true);
@@ -128,5 +127,5 @@ namespace UnityEngine
         }
     }
 
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+    public enum SendMessageOptions { DontRequireReceiver }
 }

@@ -26,7 +26,6 @@ namespace UnityEngine
         static bool deferring;
 
         public static string SceneName { get; private set; } = "";
-        public static int SceneIndex { get; private set; } = -1;
 
         /// <summary>A fresh world: every object gone (without messages), scenes forgotten, time, input,
         /// screen and network back to their defaults, PlayerPrefs read from prefsPath, log beside it.</summary>
@@ -36,12 +35,12 @@ namespace UnityEngine
             foreach (Component c in components) c.destroyed = true;
             objects.Clear(); components.Clear(); behaviours.Clear(); pendingAwake.Clear(); destroyQueue.Clear();
             Coroutines.list.Clear(); Invocations.list.Clear(); scenes.Clear();
-            pendingScene = null; SceneName = ""; SceneIndex = -1;
+            pendingScene = null; SceneName = "";
             urlPending = false; deferring = false; prefabDepth = 0;
-            Time.Reset(); Input.Reset(); SetScreen(1280, 720);
+            Time.Reset(); Input.Reset(); Screen.width = 1280; Screen.height = 720;
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             Physics.Clear();
-            Debug.Open(prefsPath == null ? null : Path.ChangeExtension(prefsPath, ".log"));
+            Debug.Open(Path.ChangeExtension(prefsPath, ".log"));
             PlayerPrefs.Load(prefsPath);
         }
 
@@ -64,7 +63,6 @@ namespace UnityEngine
 
         public static void SetMouse(Vector3 position, bool down) { Input.mouse = position; Input.wantHeld = down; }
         public static void SetTouches(params Touch[] touches) => Input.touchList = touches == null ? new Touch[0] : (Touch[])touches.Clone();
-        public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
         public static void SetReachability(NetworkReachability r) => Application.internetReachability = r;
 
         /// <summary>Sends OnApplicationPause(paused) to every enabled behaviour on an active object.</summary>
@@ -146,7 +144,7 @@ namespace UnityEngine
             foreach (GameObject g in objects.ToArray())
                 if (!g.destroyed && !g.isPrefab && !g.keep && (object)g.transform.parentT == null) Kill(g);
             Compact();
-            SceneName = s.name; SceneIndex = s.index;
+            SceneName = s.name;
             Time.levelStart = Time.now;
             deferring = true;
             try { s.build?.Invoke(); }
@@ -317,12 +315,11 @@ namespace UnityEngine
                 args[i] = i == 0 && hasArg ? arg : (ps[i].HasDefaultValue ? ps[i].DefaultValue : Type.Missing);
             try { return m.Invoke(b, args); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
-            catch (ArgumentException e) { Debug.LogException(e); }
             return null;
         }
     }
 
-    /// <summary>Gives new components what a loaded scene would: public (and [SerializeField]) list and array
+    /// <summary>Gives new components what a loaded scene would: public list and array
     /// fields start empty, [Serializable] class fields start as new instances.</summary>
     internal static class Serializer
     {
@@ -331,21 +328,20 @@ namespace UnityEngine
             && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t)
             && t.Assembly != typeof(object).Assembly && !(t.Namespace ?? "").StartsWith("System");
 
-        internal static void Init(object obj, int depth)
+        internal static void Init(object obj)
         {
             for (Type t = obj.GetType(); t != null && t != typeof(object) && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !f.IsPublic) continue;
                     if (f.GetValue(obj) != null) continue;
                     Type ft = f.FieldType;
                     if (ft.IsArray) f.SetValue(obj, Array.CreateInstance(ft.GetElementType(), 0));
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(obj, Activator.CreateInstance(ft));
-                    else if (depth < 7 && IsSerializableClass(ft))
+                    else if (IsSerializableClass(ft))
                     {
-                        object v = ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
-                            ? Activator.CreateInstance(ft, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(ft);
-                        if (ft.Assembly != typeof(Object).Assembly) Init(v, depth + 1);
+                        object v = Activator.CreateInstance(ft, true);
+                        if (ft.Assembly != typeof(Object).Assembly) Init(v);
                         f.SetValue(obj, v);
                     }
                 }
@@ -397,12 +393,11 @@ namespace UnityEngine
         }
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended }
+    public enum TouchPhase { Began, Ended }
 
     public struct Touch
     {
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
     }
 

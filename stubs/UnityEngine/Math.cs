@@ -12,10 +12,6 @@ namespace UnityEngine
         public Vector2(float x, float y) { this.x = x; this.y = y; }
 
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-
-        public override bool Equals(object o) => o is Vector2 v && x.Equals(v.x) && y.Equals(v.y);
-        public override int GetHashCode() => HashCode.Combine(x, y);
-        public override string ToString() => "(" + Mathf.F1(x) + ", " + Mathf.F1(y) + ")";
     }
 
     public struct Vector3
@@ -27,7 +23,6 @@ namespace UnityEngine
         public float this[int i]
         {
             get { switch (i) { case 0: return x; case 1: return y; case 2: return z; default: throw new IndexOutOfRangeException("Invalid Vector3 index"); } }
-            set { switch (i) { case 0: x = value; break; case 1: y = value; break; case 2: z = value; break; default: throw new IndexOutOfRangeException("Invalid Vector3 index"); } }
         }
 
         public static Vector3 zero => new Vector3(0, 0, 0);
@@ -56,9 +51,6 @@ namespace UnityEngine
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
         public static Vector3 operator *(float d, Vector3 a) => new Vector3(a.x * d, a.y * d, a.z * d);
         public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
-        /// <summary>Equal when closer than 1e-5 (as Unity compares vectors).</summary>
-        public static bool operator ==(Vector3 a, Vector3 b) => (a - b).sqrMagnitude < 1e-10f;
-        public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
 
         public override bool Equals(object o) => o is Vector3 v && x.Equals(v.x) && y.Equals(v.y) && z.Equals(v.z);
         public override int GetHashCode() => HashCode.Combine(x, y, z);
@@ -109,7 +101,6 @@ namespace UnityEngine
                 double az = Math.Atan2(-(cb * m01 - sb * m21), cb * m00 - sb * m20);
                 return new Vector3(Wrap360(ax), Wrap360(ay), Wrap360(az));
             }
-            set { this = Euler(value); }
         }
         static float Wrap360(double radians)
         {
@@ -150,22 +141,6 @@ namespace UnityEngine
         static Quaternion LerpRaw(Quaternion a, Quaternion b, float t) =>
             Normalize(new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
 
-        /// <summary>Rotation that turns from into the direction of to (shortest arc).</summary>
-        public static Quaternion FromToRotation(Vector3 from, Vector3 to)
-        {
-            Vector3 a = from.normalized, b = to.normalized;
-            float d = Vector3.Dot(a, b);
-            if (d > 0.999999f) return identity;
-            if (d < -0.999999f)
-            {
-                Vector3 axis = Vector3.Cross(Vector3.right, a);
-                if (axis.sqrMagnitude < 1e-6f) axis = Vector3.Cross(Vector3.up, a);
-                return AngleAxis(180f, axis);
-            }
-            Vector3 c = Vector3.Cross(a, b);
-            return Normalize(new Quaternion(c.x, c.y, c.z, 1f + d));
-        }
-
         /// <summary>Rotation whose forward (z) looks along forward and whose up (y) leans to upwards.</summary>
         public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
         public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
@@ -173,7 +148,6 @@ namespace UnityEngine
             Vector3 f = forward.normalized;
             if (f.sqrMagnitude == 0f) return identity;               // Unity logs "viewing vector is zero"
             Vector3 r = Vector3.Cross(upwards, f);
-            if (r.sqrMagnitude < 1e-10f) return FromToRotation(Vector3.forward, f);  // forward along up
             r.Normalize();
             Vector3 u = Vector3.Cross(f, r);
             // Columns of the rotation matrix are r, u, f; turn it into a quaternion.
@@ -216,11 +190,6 @@ namespace UnityEngine
             Vector3 t = 2f * Vector3.Cross(u, v);
             return v + q.w * t + Vector3.Cross(u, t);
         }
-
-        public override bool Equals(object o) => o is Quaternion q && x.Equals(q.x) && y.Equals(q.y) && z.Equals(q.z) && w.Equals(q.w);
-        public override int GetHashCode() => HashCode.Combine(x, y, z, w);
-        public override string ToString() =>
-            "(" + Mathf.F1(x) + ", " + Mathf.F1(y) + ", " + Mathf.F1(z) + ", " + Mathf.F1(w) + ")";
     }
 
     public static class Mathf
@@ -283,8 +252,6 @@ namespace UnityEngine
         public static bool operator !=(Rect a, Rect b) => !(a == b);
         public override bool Equals(object o) => o is Rect r && r == this;
         public override int GetHashCode() => HashCode.Combine(x, y, width, height);
-        public override string ToString() => string.Format(CultureInfo.InvariantCulture,
-            "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
     }
 
     /// <summary>World-axis-aligned box.</summary>
@@ -293,12 +260,10 @@ namespace UnityEngine
         Vector3 m_Center, m_Extents;
         public Bounds(Vector3 center, Vector3 size) { m_Center = center; m_Extents = size * 0.5f; }
 
-        public Vector3 center { get => m_Center; set => m_Center = value; }
-        public Vector3 size { get => m_Extents * 2f; set => m_Extents = value * 0.5f; }
-        public Vector3 min { get => m_Center - m_Extents; set => SetMinMax(value, max); }
-        public Vector3 max { get => m_Center + m_Extents; set => SetMinMax(min, value); }
-
-        public void SetMinMax(Vector3 min, Vector3 max) { m_Extents = (max - min) * 0.5f; m_Center = min + m_Extents; }
+        public Vector3 center => m_Center;
+        public Vector3 size => m_Extents * 2f;
+        public Vector3 min => m_Center - m_Extents;
+        public Vector3 max => m_Center + m_Extents;
 
         public bool Contains(Vector3 p)
         {
@@ -333,23 +298,16 @@ namespace UnityEngine
             distance = Math.Max(tMin, 0f);
             return true;
         }
-
-        public static bool operator ==(Bounds a, Bounds b) => a.m_Center == b.m_Center && a.m_Extents == b.m_Extents;
-        public static bool operator !=(Bounds a, Bounds b) => !(a == b);
-        public override bool Equals(object o) => o is Bounds b && b == this;
-        public override int GetHashCode() => HashCode.Combine(m_Center, m_Extents);
-        public override string ToString() => "Center: " + m_Center + ", Extents: " + m_Extents;
     }
 
     public struct Ray
     {
         Vector3 m_Origin, m_Direction;
         public Ray(Vector3 origin, Vector3 direction) { m_Origin = origin; m_Direction = direction.normalized; }
-        public Vector3 origin { get => m_Origin; set => m_Origin = value; }
+        public Vector3 origin => m_Origin;
         /// <summary>Always of length 1 (or zero).</summary>
-        public Vector3 direction { get => m_Direction; set => m_Direction = value.normalized; }
+        public Vector3 direction => m_Direction;
         public Vector3 GetPoint(float distance) => m_Origin + m_Direction * distance;
-        public override string ToString() => "Origin: " + m_Origin + ", Dir: " + m_Direction;
     }
 
     /// <summary>The game's random numbers; one System.Random, reseeded by InitState.</summary>
@@ -368,54 +326,28 @@ namespace UnityEngine
     public abstract class PropertyAttribute : Attribute { }
 
     [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = true)]
-    public class HeaderAttribute : PropertyAttribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
+    public class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
 
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Class | AttributeTargets.Struct, Inherited = true, AllowMultiple = true)]
-    public class SpaceAttribute : PropertyAttribute
-    {
-        public readonly float height;
-        public SpaceAttribute(float height) { this.height = height; }
-    }
+    public class SpaceAttribute : PropertyAttribute { public SpaceAttribute(float height) { } }
 
     [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
-    public class RangeAttribute : PropertyAttribute
-    {
-        public readonly float min, max;
-        public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
-    }
+    public class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class HideInInspector : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute { }
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ExecuteInEditMode : Attribute { }
 
     [AttributeUsage(AttributeTargets.Class)]
-    public sealed class AddComponentMenu : Attribute
-    {
-        public readonly string componentMenu;
-        public AddComponentMenu(string menuName) { componentMenu = menuName; }
-    }
+    public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
 
     /// <summary>AddComponent of a class carrying it first adds each of these components that is missing.</summary>
     [AttributeUsage(AttributeTargets.Class, Inherited = true, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
+        public Type m_Type0;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-
-        /// <summary>The required types that are set, in order.</summary>
-        public Type[] Types
-        {
-            get
-            {
-                var list = new System.Collections.Generic.List<Type>();
-                foreach (Type t in new[] { m_Type0, m_Type1, m_Type2 }) if (t != null) list.Add(t);
-                return list.ToArray();
-            }
-        }
     }
 }

@@ -50,13 +50,6 @@ namespace UnityEngine
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject src = original as GameObject ?? (original as Component)?.go;
-            if ((object)src == null)
-            {
-                var plain = (Object)RuntimeHelpers.GetUninitializedObject(original.GetType());
-                CopyAllFields(original, plain, new Dictionary<object, object>(ReferenceEqualityComparer.Instance));
-                plain.objName = original.objName + "(Clone)";
-                return (T)plain;
-            }
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             var pairs = new List<(Component, Component)>();
             GameObject copy = CopyTree(src, null, map, pairs);

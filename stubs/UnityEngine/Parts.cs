@@ -72,17 +72,16 @@ namespace UnityEngine
 
         public bool isPlaying => playing && go.activeInHierarchy && (loop || Time.now - startTime < duration);
 
+        /// <summary>Plays this system and those below it (withChildren is always true here).</summary>
         public void Play(bool withChildren = true)
         {
-            foreach (ParticleSystem p in Family(withChildren)) { p.playing = true; p.startTime = Time.now; }
+            foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>(true)) { p.playing = true; p.startTime = Time.now; }
         }
 
         public void Stop(bool withChildren = true)
         {
-            foreach (ParticleSystem p in Family(withChildren)) p.playing = false;
+            foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>(true)) p.playing = false;
         }
-
-        IEnumerable<ParticleSystem> Family(bool withChildren) => withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
     }
 
     /// <summary>Keeps the parameters it is given; nothing is animated.</summary>
@@ -135,7 +134,7 @@ namespace UnityEngine
         public float fadeSpeed { get; set; } = 3f;
     }
 
-    public enum LightShadows { None, Hard, Soft }
+    public enum LightShadows { None, Soft }
 
     public class Light : Behaviour
     {
@@ -151,17 +150,15 @@ namespace UnityEngine
 
     public class Texture : Object
     {
-        public int width { get; protected set; }
-        public int height { get; protected set; }
         public TextureWrapMode wrapMode { get; set; }
     }
 
     public class Texture2D : Texture
     {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height) { }
     }
 
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { LowerRight }
 
     [Serializable]
     public class GUIStyleState

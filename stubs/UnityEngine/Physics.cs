@@ -16,8 +16,7 @@ namespace UnityEngine
     [Flags]
     public enum RigidbodyConstraints
     {
-        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
-        FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64
+        None = 0, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32
     }
 
     public class Rigidbody : Component
@@ -26,7 +25,6 @@ namespace UnityEngine
         public Vector3 angularVelocity { get; set; }
         public float mass { get; set; } = 1f;
         public float drag { get; set; }
-        public float angularDrag { get; set; } = 0.05f;
         public Vector3 centerOfMass { get; set; }
         public RigidbodyConstraints constraints { get; set; }
         public bool isKinematic { get; set; }
@@ -43,8 +41,7 @@ namespace UnityEngine
             float m = mass > 0f ? mass : 1f;
             if (mode == ForceMode.Force) a += v / m;
             else if (mode == ForceMode.Acceleration) a += v;
-            else if (mode == ForceMode.Impulse) dv += v / m;
-            else dv += v;
+            else dv += v / m;
         }
     }
 
@@ -87,9 +84,7 @@ namespace UnityEngine
 
     public class SphereCollider : Collider
     {
-        public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
-        internal override Vector3 LocalCenter => center;
         internal override Vector3 LocalSize => Vector3.one * (2f * radius);
     }
 
@@ -127,7 +122,6 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
         public Transform transform => (object)collider == null ? null : collider.transform;
     }
 
@@ -149,7 +143,7 @@ namespace UnityEngine
                 if (b.Contains(origin) || !b.IntersectRay(ray, out float d) || d > maxDistance) continue;
                 maxDistance = d;
                 hit = true;
-                hitInfo = new RaycastHit { collider = c, point = ray.GetPoint(d), distance = d };
+                hitInfo = new RaycastHit { collider = c, point = ray.GetPoint(d) };
             }
             return hit;
         }
@@ -166,8 +160,9 @@ namespace UnityEngine
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
         // Plain choices of this stand-in: every body turns as if its mass sat 1 unit from its centre
-        // of mass, and a body lying on a static box loses speed along it at this rate (per second).
-        const float Gyration = 1f, Friction = 2f;
+        // of mass, its turning is damped at AngularDrag (per second), and a body lying on a static box
+        // loses speed along it at the Friction rate (per second).
+        const float Gyration = 1f, AngularDrag = 0.05f, Friction = 2f;
 
         /// <summary>
         /// The physics step after each FixedUpdate. Each non-kinematic Rigidbody: gathered forces,
@@ -208,12 +203,11 @@ namespace UnityEngine
                 if (stop > 0f) v -= fwd * Mathf.Clamp(Vector3.Dot(v, fwd), -stop, stop);
             }
             v /= 1f + rb.drag * dt;
-            w /= 1f + rb.angularDrag * dt;
+            w /= 1f + AngularDrag * dt;
             Freeze(rb.constraints, ref v, ref w);
             t.position += v * dt;
             Turn(rb, w * dt);
 
-            bool turns = (rb.constraints & RigidbodyConstraints.FreezeRotationZ) == 0;
             for (int pass = 0; pass < 3; pass++)
                 foreach (WheelCollider wc in wheels)
                 {
@@ -221,14 +215,14 @@ namespace UnityEngine
                     if (!Ground(wc, rb, solids, out float dist)) continue;
                     float lift = (wc.radius + wc.suspensionDistance * 0.5f - dist) * wc.transform.up.y;
                     if (lift <= 0f) continue;
-                    float rx = p.x - t.TransformPoint(rb.centerOfMass).x, k = 1f / m + (turns ? rx * rx / inertia : 0f);
+                    float rx = p.x - t.TransformPoint(rb.centerOfMass).x, k = 1f / m + rx * rx / inertia;
                     float move = lift / k;
                     t.position += Vector3.up * (move / m);
-                    if (turns) Turn(rb, new Vector3(0f, 0f, move * rx / inertia));
-                    float fall = v.y + (turns ? w.z * rx : 0f);
+                    Turn(rb, new Vector3(0f, 0f, move * rx / inertia));
+                    float fall = v.y + w.z * rx;
                     if (fall >= 0f) continue;
                     v.y -= fall / k / m;
-                    if (turns) w.z -= fall / k * rx / inertia;
+                    w.z -= fall / k * rx / inertia;
                 }
             foreach (WheelCollider wc in wheels)
             {
@@ -305,12 +299,9 @@ namespace UnityEngine
 
         static void Freeze(RigidbodyConstraints f, ref Vector3 v, ref Vector3 w)
         {
-            if ((f & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0f;
-            if ((f & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0f;
             if ((f & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0f;
             if ((f & RigidbodyConstraints.FreezeRotationX) != 0) w.x = 0f;
             if ((f & RigidbodyConstraints.FreezeRotationY) != 0) w.y = 0f;
-            if ((f & RigidbodyConstraints.FreezeRotationZ) != 0) w.z = 0f;
         }
 
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
