@@ -26,7 +26,7 @@ public class LevelRuleTests
 		Car.CurrentFuel = 0;
 		World.Run ("wait 0.5");
 		Assert.Equal (LevelController.LevelState.playing, S.levelController.currentLevelState);
-		Assert.True (Lv.Obj ("LoseByFuelIcon").activeSelf);
+		Assert.True (Look.Obj ("LoseByFuelIcon").activeSelf);
 		World.Run ("wait 0.6", "press 1000 360");
 		Assert.Equal (LevelController.LevelState.loseGame, S.levelController.currentLevelState);
 
@@ -43,7 +43,7 @@ public class LevelRuleTests
 		Car.CurrentFuel = 11.5f;
 		World.Run ("wait 0.1");
 		Assert.StartsWith ("fuel: 11.5 of 30, low: fuel icon pulsing, smoke, siren, a fuel pack ahead", Lv.Line ("fuel:"));
-		Lv.NoExceptions ();
+		Look.NoExceptions ();
 	}
 
 	// Stunts (the bike, the two-wheel branch): more than a second in the air gives (int)airTime * 100
@@ -70,7 +70,7 @@ public class LevelRuleTests
 				Assert.Contains (flips == 1 ? "Backflip=\"Backflip\" BackflipPoints=\"+150\"" : "Backflip=\"Double Backflip\" BackflipPoints=\"+300\"", labels);
 			}
 		}
-		Lv.NoExceptions ();
+		Look.NoExceptions ();
 	}
 
 	/// <summary>The bike dropped from 12 m above the start module, level, spinning nose up at spin
@@ -101,12 +101,12 @@ public class LevelRuleTests
 		Assert.Equal (17 - 5, Hit ("Front", -8));
 		Assert.Equal (0, Hit ("Top", 1));
 		Assert.Equal (LevelController.LevelState.loseGame, S.levelController.currentLevelState);
-		Assert.True (Lv.Obj ("LoseByLifeIcon").activeSelf);
-		Assert.False (Lv.Obj ("LoseByFuelIcon").activeSelf);
-		Assert.True (Lv.Obj ("Explosion").GetComponent<ParticleSystem> ().isPlaying);
+		Assert.True (Look.Obj ("LoseByLifeIcon").activeSelf);
+		Assert.False (Look.Obj ("LoseByFuelIcon").activeSelf);
+		Assert.True (Look.Obj ("Explosion").GetComponent<ParticleSystem> ().isPlaying);
 		Assert.Null (Car.BRWheel.transform.parent);
 		Assert.Contains ("Audio: explodeClip", Lv.Line ("sounds:"));
-		Lv.NoExceptions ();
+		Look.NoExceptions ();
 	}
 
 	/// <summary>An enemy put on the car's collider while the car moves at vx; returns the life left.</summary>
@@ -135,7 +135,7 @@ public class LevelRuleTests
 		Assert.Equal (new[] { "achievement_coins_1", "achievement_points_1" }, Run (1500, 1500, true));
 		Assert.Equal (new[] { "achievement_coins_1", "achievement_points_1", "achievement_coins_2", "achievement_points_2", "achievement_points_3" }, Run (1501, 2001, false));
 		Assert.True (S.Coins02Achieve && S.Points03Achieve);
-		Lv.NoExceptions ();
+		Look.NoExceptions ();
 	}
 
 	/// <summary>Lost with these coins and points, and ended; then (but for the first run) back in the
@@ -191,6 +191,6 @@ public class LevelRuleTests
 		Lv.Step (3);
 		Assert.DoesNotContain ("NextLevel", Lv.Line ("labels:"));
 		Assert.False (specialModule.GetComponentInChildren<MegaLoftLayerSimple> ().enabled);
-		Lv.NoExceptions ();
+		Look.NoExceptions ();
 	}
 }

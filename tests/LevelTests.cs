@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -33,7 +32,7 @@ public class LevelTests
 		Assert.Equal (LevelController.LevelState.starting, S.levelController.currentLevelState);
 		World.Run ("press 1000 360");
 		Assert.Equal ("state: playing", Lv.Line ("state:"));
-		Lv.NoExceptions ();
+		Look.NoExceptions ();
 	}
 
 	// J13: the right half drives, release coasts, the left half brakes then reverses; in the air the
@@ -42,9 +41,9 @@ public class LevelTests
 	public void TheScreenHalvesDriveBrakeReverseAndTurnTheCarInTheAir ()
 	{
 		Lv.Enter (0, 1, false);
-		Assert.True (Lv.Obj ("Tutorial").activeSelf);
+		Assert.True (Look.Obj ("Tutorial").activeSelf);
 		World.Run ("press 1000 360 3");
-		Assert.False (Lv.Obj ("Tutorial").activeSelf);
+		Assert.False (Look.Obj ("Tutorial").activeSelf);
 		Assert.Equal (CarController.currentCarState.outOfControl, Car.carState);
 		float x = Car.transform.position.x, v = Car.myRB.velocity.x;
 		Assert.True (x > 15 && v > 10, "x " + x + ", v " + v);
@@ -65,9 +64,9 @@ public class LevelTests
 		Assert.True (Car.myRB.velocity.x < -1, "reversing " + Car.myRB.velocity.x);
 		for (int i = 0; i < 8; i++)
 			World.Run ("press 1000 360");
-		Assert.False (Lv.Obj ("AccPedal").activeSelf);
-		Assert.True (Lv.Obj ("BrakePedal").activeSelf);
-		Lv.NoExceptions ();
+		Assert.False (Look.Obj ("AccPedal").activeSelf);
+		Assert.True (Look.Obj ("BrakePedal").activeSelf);
+		Look.NoExceptions ();
 	}
 
 	// J14: the distance gives a point every 5 m (the ScoreController's coefficient); the HUD shows
@@ -83,11 +82,11 @@ public class LevelTests
 		string labels = Lv.Line ("labels:");
 		Assert.Contains ("HudPoints=\"" + S.scoreController.Score + "\"", labels);
 		Assert.Contains ("HudCoins=\"5\"", labels);
-		UIProgressBar bar = Lv.Obj ("FuelBar").GetComponent<UIProgressBar> ();
+		UIProgressBar bar = Look.Obj ("FuelBar").GetComponent<UIProgressBar> ();
 		Assert.True (Car.CurrentFuel < Car.maxFuel);
 		Assert.Equal (Car.CurrentFuel / Car.maxFuel, bar.value, 4);
 		Assert.Equal (Color.Lerp (Color.red, Color.green, bar.value), bar.foregroundWidget.color);
-		Lv.NoExceptions ();
+		Look.NoExceptions ();
 	}
 
 	// J15: driving on, the tank runs low: the icon pulses, smoke and siren start and a fuel pack is
@@ -99,13 +98,13 @@ public class LevelTests
 		Lv.Drive (() => Car.CurrentFuel < 12, 25);
 		Lv.Step (2);
 		Assert.Contains ("low: fuel icon pulsing, smoke, siren, a fuel pack ahead", Lv.Line ("fuel:"));
-		Assert.True (Lv.Obj ("BlueLight").GetComponent<LensFlare> ().enabled);
+		Assert.True (Look.Obj ("BlueLight").GetComponent<LensFlare> ().enabled);
 		Assert.Contains (" Siren", Lv.Line ("sounds:"));
 		Lv.Drive (() => Car.CurrentFuel == Car.maxFuel, 20);
 		Lv.Step (2);
 		Assert.Equal ("fuel: " + Car.maxFuel + " of " + Car.maxFuel, Lv.Line ("fuel:"));
 		Assert.DoesNotContain (" Siren", Lv.Line ("sounds:"));
-		Lv.NoExceptions ();
+		Look.NoExceptions ();
 	}
 
 	// J16: coins count their value times the x2 multiplier, each floats its value up and rings a
@@ -123,12 +122,12 @@ public class LevelTests
 		Lv.Drive (() => Car.HasNitro, 25);
 		Assert.Contains ("nitro", Lv.Line ("car:"));
 		Assert.Contains ("Audio: nitroEffect", Lv.Line ("sounds:"));
-		Assert.True (Lv.Obj ("NitroSmoke").GetComponent<ParticleSystem> ().enableEmission);
+		Assert.True (Look.Obj ("NitroSmoke").GetComponent<ParticleSystem> ().enableEmission);
 		World.Run ("wait 0.5");
 		Assert.True (Car.myRB.velocity.magnitude > 90 / 3.6f, "coasting at " + Car.myRB.velocity.magnitude);
 		World.Run ("wait 1.6");
 		Assert.False (Car.HasNitro);
-		Lv.NoExceptions ();
+		Look.NoExceptions ();
 	}
 
 	// J17: off the start module's lower end, more than a second in the air: air-time points and label
@@ -144,7 +143,7 @@ public class LevelTests
 		Assert.Contains ("AirTime=\"Air Time!\" AirTimePoints=\"+100\"", Lv.Line ("labels:"));
 		World.Run ("wait 1.6");
 		Assert.DoesNotContain ("AirTime", Lv.Line ("labels:"));
-		Lv.NoExceptions ();
+		Look.NoExceptions ();
 	}
 
 	// J18: an enemy costs life by speed, with hit particles, a sound and the rider's ragdoll; a crate
@@ -161,7 +160,7 @@ public class LevelTests
 		Assert.False (Car.Pilot.activeSelf);
 		Assert.Contains (Host.SceneObjects, g => g.name == "Ragdoll(Clone)");
 		Assert.Contains (UnityEngine.Object.FindObjectsOfType<DestructibleItem> (), d => d.transform.localPosition.x > 12);
-		Lv.NoExceptions ();
+		Look.NoExceptions ();
 	}
 
 	// J19: the track goes on: passed modules are recycled ahead, each joined to the end of the one
@@ -179,7 +178,7 @@ public class LevelTests
 			Assert.Equal (ps.poolUsedModules [i - 1].position + ps.poolUsedModules [i - 1].GetComponent<Module> ().FinalKnotPos, ps.poolUsedModules [i].position);
 		Assert.True (ps.poolUsedModules.Last ().position.x + 60 > Car.transform.position.x + 90);
 		Assert.Equal (ps.poolUsedModules [0].GetComponent<Module> ().barricadePos.position, ps.barricade.position);
-		Lv.NoExceptions ();
+		Look.NoExceptions ();
 	}
 
 	// J20: pause stops the game's time (the car, the fuel, the clock) until resume; the pause menu
@@ -197,7 +196,7 @@ public class LevelTests
 		Assert.Equal (clock, Time.timeSinceLevelLoad);
 		Assert.Equal (fuel, Car.CurrentFuel);
 		World.Run ("click GUIController.SwitchSound");
-		Assert.True (Lv.Obj ("SoundOff").activeSelf);
+		Assert.True (Look.Obj ("SoundOff").activeSelf);
 		Assert.Equal (0, S.IsSoundEnabled);
 		World.Run ("click GUIController.EnableInGameGUI_Button", "wait 1");
 		Assert.Equal ("panels: InGame", Lv.Line ("panels:"));
@@ -210,7 +209,7 @@ public class LevelTests
 		World.Run ("wait 1", "click GUIController.EnablePauseMenu_Button", "click GUIController.GoHome_Button", "wait 1.1");
 		Assert.Equal ("MainMenu", Host.SceneName);
 		Assert.DoesNotContain ("state:", World.Run ("show"));
-		Lv.NoExceptions ();
+		Look.NoExceptions ();
 	}
 
 	// J21: lost with a continue left: the offer counts down; the video restarts the level from the
@@ -226,9 +225,9 @@ public class LevelTests
 		World.Run ("wait 2.1");
 		Assert.Equal ("panels: Continue", Lv.Line ("panels:"));
 		Assert.Contains ("Audio: continue", Lv.Line ("sounds:"));
-		float left = Lv.Obj ("ContinueCountdown").GetComponent<UIProgressBar> ().value;
+		float left = Look.Obj ("ContinueCountdown").GetComponent<UIProgressBar> ().value;
 		World.Run ("wait 1");
-		Assert.InRange (Lv.Obj ("ContinueCountdown").GetComponent<UIProgressBar> ().value, left - 0.25f, left - 0.15f);
+		Assert.InRange (Look.Obj ("ContinueCountdown").GetComponent<UIProgressBar> ().value, left - 0.25f, left - 0.15f);
 		string said = World.Run ("click ContinueLevelController.ContinueLevelWithAD_Button", "wait 1.1");
 		Assert.Contains ("[phone] rewarded video (check-point) played to the end", said);
 		Assert.Equal ("state: countDown", Lv.Line ("state:"));
@@ -242,7 +241,7 @@ public class LevelTests
 		Assert.Equal ("panels: Score Background TopBar", Lv.Line ("panels:"));
 		Assert.Equal (5, S.CoinsEarned);
 		Assert.Contains ("ScoreCoins=\"5\"", Lv.Line ("labels:"));
-		Lv.NoExceptions ();
+		Look.NoExceptions ();
 	}
 
 	// J21: skipping the offer shows the score screen at once: coins and best score banked and saved,
@@ -263,8 +262,8 @@ public class LevelTests
 		Assert.Contains ("ScoreCoins=\"5\" ScorePoints=\"" + score + "\" BestScore=\"" + score + "\" TopBarCoins=\"5\"", Lv.Line ("labels:"));
 		Assert.Contains ("[phone] score " + score + " reported to leaderboard_best_score", said);
 		Assert.Contains ("[phone] interstitial ad (score-menu)", said);
-		Assert.Contains ("i\tCoinsEarned\t5\n", Lv.Prefs ());
-		Assert.Contains ("i\tPointsEarned\t" + score + "\n", Lv.Prefs ());
+		Assert.Contains ("i\tCoinsEarned\t5\n", Look.Prefs ());
+		Assert.Contains ("i\tPointsEarned\t" + score + "\n", Look.Prefs ());
 		Assert.Contains ("[phone] share (Share your score): Check out my score! Try to beat my " + score + " points", World.Run ("click GUIController.OnClickScoreShare"));
 		World.Run ("click GUIController.EnableShop_Button");
 		Assert.Equal ("panels: Shop Background TopBar", Lv.Line ("panels:"));
@@ -272,7 +271,7 @@ public class LevelTests
 		World.Run ("click GUIController.EnableScoreMenu_Button");
 		Assert.Equal ("panels: Score Background TopBar", Lv.Line ("panels:"));
 		Assert.Equal (5, S.CoinsEarned);
-		Lv.NoExceptions ();
+		Look.NoExceptions ();
 	}
 
 	// J23 (level): the back scroller slides while the car drives, the back vehicle follows its road and
@@ -282,15 +281,15 @@ public class LevelTests
 	public void TheLevelsDressingRuns ()
 	{
 		Lv.Enter (0);
-		Transform hills = Lv.Obj ("Mountains").transform, back = Lv.Obj ("BackVehicle").transform;
+		Transform hills = Look.Obj ("Mountains").transform, back = Look.Obj ("BackVehicle").transform;
 		Lv.Drive (() => Car.anim.GetBool ("Accelerate") && Time.timeSinceLevelLoad > 6, 4);
 		Assert.False (Car.anim.GetBool ("Accelerate"));
 		Assert.True (hills.position.x < -5);
 		Assert.True (back.position.x > -90.5f);
 		Assert.Same (back.GetComponent<BackVehicleController> ().shape, back.GetComponent<MegaPathFollow> ().target);
-		Assert.False (Lv.Obj ("DebugModuleInfo").activeSelf);
-		Assert.Equal (LightShadows.None, Lv.Obj ("Directional Light").GetComponent<Light> ().shadows);
-		Lv.NoExceptions ();
+		Assert.False (Look.Obj ("DebugModuleInfo").activeSelf);
+		Assert.Equal (LightShadows.None, Look.Obj ("Directional Light").GetComponent<Light> ().shadows);
+		Look.NoExceptions ();
 	}
 }
 
@@ -353,27 +352,6 @@ static class Lv
 	/// <summary>The line of show's output that starts with key.</summary>
 	public static string Line (string key)
 	{
-		string line = World.Run ("show").Split ('\n').Select (l => l.TrimEnd ('\r')).FirstOrDefault (l => l.StartsWith (key));
-		Assert.True (line != null, "show has no " + key);
-		return line;
-	}
-
-	/// <summary>A scene object by name, active or not.</summary>
-	public static GameObject Obj (string name)
-	{
-		return Host.SceneObjects.First (g => g.name == name);
-	}
-
-	public static string Prefs ()
-	{
-		return File.ReadAllText (World.PrefsPath);
-	}
-
-	/// <summary>No script threw (the engine writes what a script throws to the log).</summary>
-	public static void NoExceptions ()
-	{
-		string path = Path.ChangeExtension (World.PrefsPath, ".log");
-		using (var reader = new StreamReader (new FileStream (path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
-			Assert.DoesNotContain ("Exception", reader.ReadToEnd ());
+		return Look.Line (Look.Show (), key);
 	}
 }

@@ -228,7 +228,9 @@ static class Look
 	/// <summary>The line of show's output that starts with key.</summary>
 	public static string Line (string show, string key)
 	{
-		return show.Split ('\n').Select (l => l.TrimEnd ('\r')).First (l => l.StartsWith (key));
+		string line = show.Split ('\n').Select (l => l.TrimEnd ('\r')).FirstOrDefault (l => l.StartsWith (key));
+		Assert.True (line != null, "show has no " + key);
+		return line;
 	}
 
 	/// <summary>A scene object by name, active or not.</summary>
@@ -260,11 +262,11 @@ static class Look
 		return File.ReadAllText (World.PrefsPath);
 	}
 
-	/// <summary>No script threw: the engine writes what a script throws to the log.</summary>
+	/// <summary>No script threw (the engine writes what a script throws to the log).</summary>
 	public static void NoExceptions ()
 	{
 		string path = Path.ChangeExtension (World.PrefsPath, ".log");
 		using (var reader = new StreamReader (new FileStream (path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
-			Assert.DoesNotContain ("Exception:", reader.ReadToEnd ());
+			Assert.DoesNotContain ("Exception", reader.ReadToEnd ());
 	}
 }
