@@ -22,7 +22,7 @@ public static class LevelScene
 		SceneKit.PressAreas.RemoveAll (a => !a.Value);
 
 		// Main camera: follows the car; its child trigger (tagged like it) finds the special areas.
-		GameObject cam = P ("Main Camera", null, 2, 2, -12);
+		GameObject cam = SceneKit.Obj ("Main Camera", null, 2, 2, -12);
 		cam.tag = "MainCamera";
 		cam.AddComponent<Camera> ();
 		CamMovement cm = cam.AddComponent<CamMovement> ();
@@ -34,12 +34,12 @@ public static class LevelScene
 		cm.specialAreaActivator = Box ("SpecialAreaActivator", cam.transform, 0, 0, 0, new Vector3 (1, 1, 1), true).transform;
 		cm.specialAreaActivator.tag = "MainCamera";
 		cm.specialAreaActivator.gameObject.SetActive (false);
-		cm.cameraFocusParent = P ("CameraFocusParent", cam.transform).transform;
-		cm.cameraFocus = P ("CameraFocus", cm.cameraFocusParent).transform;
-		cm.idleCamFocTr = P ("IdleFocus", cam.transform).transform;
-		cm.acceCamFocTr = P ("AccelerateFocus", cam.transform, 3, 0, 0).transform;
-		cm.reverseCamFocTr = P ("ReverseFocus", cam.transform, -3, 0, 0).transform;
-		P ("Directional Light").AddComponent<Light> ().gameObject.AddComponent<ShadowsDeactivatorByDevice> ();
+		cm.cameraFocusParent = SceneKit.Obj ("CameraFocusParent", cam.transform).transform;
+		cm.cameraFocus = SceneKit.Obj ("CameraFocus", cm.cameraFocusParent).transform;
+		cm.idleCamFocTr = SceneKit.Obj ("IdleFocus", cam.transform).transform;
+		cm.acceCamFocTr = SceneKit.Obj ("AccelerateFocus", cam.transform, 3, 0, 0).transform;
+		cm.reverseCamFocTr = SceneKit.Obj ("ReverseFocus", cam.transform, -3, 0, 0).transform;
+		SceneKit.Obj ("Directional Light").AddComponent<Light> ().gameObject.AddComponent<ShadowsDeactivatorByDevice> ();
 
 		MainMenuScene.ScreenFade (0.5f);
 		// Its Start must run before GUIController's, which reads SingletonManager.inputController.
@@ -57,7 +57,7 @@ public static class LevelScene
 		// The level: car prefabs (0 and 2 are bikes, 1 and 3 trucks), start point, countdown.
 		LevelController level = SceneKit.Add<LevelController> ("LevelController");
 		GameObject ragdoll = Host.Prefab ("Ragdoll", g => {
-			GameObject body = P ("Spine", g.transform, 0, 0.8f, 0);
+			GameObject body = SceneKit.Obj ("Spine", g.transform, 0, 0.8f, 0);
 			body.AddComponent<Rigidbody> ().mass = 50;
 			body.AddComponent<BoxCollider> ().size = new Vector3 (0.5f, 1, 0.5f);
 			RigidodyGlobalConstrains keep = body.AddComponent<RigidodyGlobalConstrains> ();
@@ -67,7 +67,7 @@ public static class LevelScene
 			Car ("Bike01", true, 24, 12, 40, 6, 90, ragdoll), Car ("Truck01", false, 5, 2.5f, 10, 3, 80, ragdoll),
 			Car ("Bike02", true, 28, 14, 44, 7, 100, ragdoll), Car ("Truck02", false, 6, 3, 12, 4, 90, ragdoll)
 		};
-		level.startTransform = P ("StartPoint", null, 5, 1, 0).transform;
+		level.startTransform = SceneKit.Obj ("StartPoint", null, 5, 1, 0).transform;
 		level.levelNumber = 1;
 		level.timeToShowScoreIfLose = 2;
 		level.goSound = SceneKit.Clip ("go", 1);
@@ -92,20 +92,20 @@ public static class LevelScene
 		Road (pool.transform, "Special", Module.TypeOfModules.Special, 0, 60, 12, 0, false);
 
 		PatternSystem ps = SceneKit.Add<PatternSystem> ("PatternSystem");
-		ps.initPatternPoint = P ("InitPatternPoint", ps.transform).transform;
+		ps.initPatternPoint = SceneKit.Obj ("InitPatternPoint", ps.transform).transform;
 		ps.barricade = Box ("Barricade", ps.transform, 0, 0, 0, new Vector3 (1, 20, 10), false).transform;
 		ps.barricade.GetComponent<BoxCollider> ().center = new Vector3 (-0.5f, 10, 0);
 		ps.numOfReorderBetweenSpecialModule = 5;
 		ps.percentToPlaceNitro = 30;
 		ps.numOfModulesToNextLevel = 6;
-		GameObject back = P ("BackVehicle", null, -120, -2, 40);
+		GameObject back = SceneKit.Obj ("BackVehicle", null, -120, -2, 40);
 		BackVehicleController bv = back.AddComponent<BackVehicleController> ();
 		MegaPathFollow follow = back.GetComponent<MegaPathFollow> ();
 		follow.target = Line ("BackRoad", null, new Vector3 (-120, -2, 40), new Vector3 (-80, -2, 40));
 		follow.speed = 8;
 		bv.shape = Line ("BackHighway", null, new Vector3 (-90, -2, 40), new Vector3 (4000, -600, 40));
 		ps.backVehicle = back;
-		P ("Mountains", null, 0, 20, 200).AddComponent<BackScroller> ();
+		SceneKit.Obj ("Mountains", null, 0, 20, 200).AddComponent<BackScroller> ();
 		SceneKit.Add<DebugModuleInfo> ("DebugModuleInfo");
 	}
 
@@ -134,7 +134,7 @@ public static class LevelScene
 		SceneKit.Sprite ("PauseIcon", gui.pauseButton.transform);
 		gui.loseLifeIcon = Hidden (SceneKit.Sprite ("LoseByLifeIcon", hud));
 		gui.loseFuelIcon = Hidden (SceneKit.Sprite ("LoseByFuelIcon", hud));
-		gui.tutorialSprites = P ("Tutorial", hud);
+		gui.tutorialSprites = SceneKit.Obj ("Tutorial", hud);
 		SceneKit.Sprite ("TutorialBrake", gui.tutorialSprites.transform);
 		SceneKit.Sprite ("TutorialAccelerate", gui.tutorialSprites.transform);
 		// The pedals: the host's press on a screen half also presses the pedal drawn there.
@@ -166,8 +166,8 @@ public static class LevelScene
 		gui.bestPointsLabel = SceneKit.Label ("BestScore", score);
 		foreach (string b in new[] { "ReStart_Button", "GoHome_Button", "OnClickScoreShare", "ShowMoreGames", "SelectLevel_Button" })
 			SceneKit.Button ("GUIController." + b, score);
-		gui.scoreCarCamera = P ("ScoreCarCamera", score).AddComponent<Camera> ();
-		gui.scoreCarPosition = P ("ScoreCarPosition", score).transform;
+		gui.scoreCarCamera = SceneKit.Obj ("ScoreCarCamera", score).AddComponent<Camera> ();
+		gui.scoreCarPosition = SceneKit.Obj ("ScoreCarPosition", score).transform;
 		gui.scoreCars = new GameObject[4];
 		for (int i = 0; i < 4; i++)
 			gui.scoreCars [i] = Host.Prefab ("ScoreCar" + i, g => g.AddComponent<MeshRenderer> ());
@@ -190,9 +190,9 @@ public static class LevelScene
 		gui.backgroundRoot = SceneKit.Panel ("Background", ui);
 		Transform bar = (gui.topBarRoot = SceneKit.Panel ("TopBar", ui)).transform;
 		gui.topBarButton = SceneKit.Button ("GUIController.EnableShop_Button", bar).gameObject;
-		gui.topBar_Purchase = P ("TopBarPurchase", bar);
+		gui.topBar_Purchase = SceneKit.Obj ("TopBarPurchase", bar);
 		gui.coinsLabel_Purchases = SceneKit.Label ("TopBarCoinsPurchase", gui.topBar_Purchase.transform);
-		gui.topBar_No_Purchase = P ("TopBarNoPurchase", bar);
+		gui.topBar_No_Purchase = SceneKit.Obj ("TopBarNoPurchase", bar);
 		gui.coinsLabel_No_Purchases = SceneKit.Label ("TopBarCoins", gui.topBar_No_Purchase.transform);
 		SceneKit.Placeholders (gui);
 		ui.position = new Vector3 (0, 10000, 0);
@@ -231,7 +231,7 @@ public static class LevelScene
 			car.thresholLowLevelFuel = 40;
 			car.reacTimeAccel = car.reacTimeBreak = 2;
 			car.divGravity = 10;
-			car.centerOfMass = P ("CenterOfMass", root.transform, 0, -0.2f, 0).transform;
+			car.centerOfMass = SceneKit.Obj ("CenterOfMass", root.transform, 0, -0.2f, 0).transform;
 			float half = bike ? 0.9f : 1.1f, side = bike ? 0 : 0.6f;
 			car.BRWheel = Wheel (root.transform, "BRWheel", side, -half);
 			car.FRWheel = Wheel (root.transform, "FRWheel", side, half);
@@ -246,18 +246,18 @@ public static class LevelScene
 			Hit ("Front", root.transform, CollisionDetection.Colliders.Front, 0, 0.4f, 1.3f, new Vector3 (0.4f, 0.8f, 1));
 			Hit ("Back", root.transform, CollisionDetection.Colliders.Back, 0, 0.4f, -1.3f, new Vector3 (0.4f, 0.8f, 1));
 			Hit ("Top", root.transform, CollisionDetection.Colliders.Top, 0, 1.5f, 0, new Vector3 (1.6f, 0.3f, 1));
-			car.Pilot = P ("Pilot", root.transform, 0, 0.8f, 0);
+			car.Pilot = SceneKit.Obj ("Pilot", root.transform, 0, 0.8f, 0);
 			car.Pilot.AddComponent<AnimatorController> ();
 			car.anim = car.Pilot.GetComponent<Animator> ();
 			car.Ragdoll = ragdoll;
-			GameObject siren = P ("Siren", root.transform, 0, 1.2f, 0);
+			GameObject siren = SceneKit.Obj ("Siren", root.transform, 0, 1.2f, 0);
 			AudioSource sirenSound = siren.AddComponent<AudioSource> ();
 			sirenSound.clip = SceneKit.Clip ("siren", 2);
 			sirenSound.loop = true;
 			PoliceHooter hooter = siren.AddComponent<PoliceHooter> ();
-			hooter.blueLight = P ("BlueLight", siren.transform, 0.3f, 0, 0);
+			hooter.blueLight = SceneKit.Obj ("BlueLight", siren.transform, 0.3f, 0, 0);
 			hooter.blueLight.AddComponent<LensFlare> ();
-			hooter.redLight = P ("RedLight", siren.transform, -0.3f, 0, 0);
+			hooter.redLight = SceneKit.Obj ("RedLight", siren.transform, -0.3f, 0, 0);
 			hooter.redLight.AddComponent<LensFlare> ();
 
 			HealthController health = root.GetComponent<HealthController> ();
@@ -286,10 +286,10 @@ public static class LevelScene
 	/// wheel that follows it, with the kinematic Rigidbody and the collider it falls with when the car explodes.</summary>
 	static WheelController Wheel (Transform car, string name, float x, float z)
 	{
-		WheelCollider collider = P (name + "Collider", car, x, -0.2f, z).AddComponent<WheelCollider> ();
+		WheelCollider collider = SceneKit.Obj (name + "Collider", car, x, -0.2f, z).AddComponent<WheelCollider> ();
 		collider.radius = 0.4f;
 		collider.suspensionDistance = 0.2f;
-		GameObject wheel = P (name, car, x, -0.2f, z);
+		GameObject wheel = SceneKit.Obj (name, car, x, -0.2f, z);
 		Rigidbody rb = wheel.AddComponent<Rigidbody> ();
 		rb.isKinematic = true;
 		rb.useGravity = false;
@@ -320,7 +320,7 @@ public static class LevelScene
 	/// </summary>
 	static Transform Road (Transform pool, string name, Module.TypeOfModules type, int level, float length, float drop, int enemies, bool crate)
 	{
-		GameObject m = P (name, pool);
+		GameObject m = SceneKit.Obj (name, pool);
 		Module mod = m.AddComponent<Module> ();
 		mod.typeOfModule = type;
 		mod.moduleLevel = (Module.ModuleLevel)level;
@@ -332,7 +332,7 @@ public static class LevelScene
 		rt.roadType = level == 2 ? RoadType.Types.twist : RoadType.Types.normal;
 		rt.forces = new[] { 0, 0, 10 };
 		Line ("Line", m.transform, Vector3.zero, new Vector3 (length, 0, 0), new Vector3 (length, -drop, 0));
-		mod.barricadePos = P ("BarricadePos", m.transform).transform;
+		mod.barricadePos = SceneKit.Obj ("BarricadePos", m.transform).transform;
 		if (type == Module.TypeOfModules.Start)
 		{
 			for (int i = 0; i < 5; i++)
@@ -341,7 +341,7 @@ public static class LevelScene
 		}
 		for (int g = 0; g < 3; g++)
 		{
-			GameObject group = P ("Coins" + g, m.transform);
+			GameObject group = SceneKit.Obj ("Coins" + g, m.transform);
 			group.AddComponent<ItemGroup> ();
 			for (int i = 0; i < 3; i++)
 			{
@@ -370,7 +370,7 @@ public static class LevelScene
 			d.maxClamp = 20;
 			d.hitSound = SceneKit.Clip ("crate", 0.5f);
 		}
-		GameObject back = P ("Back", m.transform, 0, 0, 30);
+		GameObject back = SceneKit.Obj ("Back", m.transform, 0, 0, 30);
 		back.tag = "Back";
 		back.AddComponent<BackModule> ();
 		Line ("BackLine", back.transform, Vector3.zero, new Vector3 (length, -drop, 0));
@@ -381,7 +381,7 @@ public static class LevelScene
 			next.pSystem = Particles ("Fireworks", next.transform, 2, true);
 			Box ("SpecialArea", m.transform, length / 2, 5, -10, new Vector3 (length + 20, 40, 30), true).AddComponent<SpecialArea> ().camPosition = new Vector3 (0, 6, -25);
 			Box ("SpecialLevelTrigger", m.transform, length / 2, 2, 0, new Vector3 (2, 6, 10), true).AddComponent<SpeciaLevelTrigger> ().layer
-				= P ("LoftLayer", m.transform).AddComponent<MegaLoftLayerSimple> ();
+				= SceneKit.Obj ("LoftLayer", m.transform).AddComponent<MegaLoftLayerSimple> ();
 		}
 		return m.transform;
 	}
@@ -428,7 +428,7 @@ public static class LevelScene
 
 	static ParticleSystem Particles (string name, Transform parent, float duration, bool emitting)
 	{
-		ParticleSystem p = P (name, parent).AddComponent<ParticleSystem> ();
+		ParticleSystem p = SceneKit.Obj (name, parent).AddComponent<ParticleSystem> ();
 		p.duration = duration;
 		p.enableEmission = emitting;
 		return p;
@@ -436,7 +436,7 @@ public static class LevelScene
 
 	static MegaShapeLine Line (string name, Transform parent, params Vector3[] knots)
 	{
-		MegaShapeLine line = P (name, parent).AddComponent<MegaShapeLine> ();
+		MegaShapeLine line = SceneKit.Obj (name, parent).AddComponent<MegaShapeLine> ();
 		MegaSpline spline = new MegaSpline ();
 		foreach (Vector3 k in knots)
 			spline.knots.Add (new MegaKnot (k));
@@ -446,21 +446,10 @@ public static class LevelScene
 
 	static GameObject Box (string name, Transform parent, float x, float y, float z, Vector3 size, bool trigger)
 	{
-		GameObject g = P (name, parent, x, y, z);
+		GameObject g = SceneKit.Obj (name, parent, x, y, z);
 		BoxCollider box = g.AddComponent<BoxCollider> ();
 		box.size = size;
 		box.isTrigger = trigger;
-		return g;
-	}
-
-	/// <summary>An object at a local position under its parent (world position for a root).</summary>
-	static GameObject P (string name, Transform parent = null, float x = 0, float y = 0, float z = 0)
-	{
-		GameObject g = new GameObject (name);
-		if (parent != null)
-			g.transform.SetParent (parent, false);
-		g.transform.localPosition = new Vector3 (x, y, z);
-		g.transform.localRotation = Quaternion.identity;
 		return g;
 	}
 

@@ -13,12 +13,13 @@ public static class SceneKit
 	/// <summary>Screen areas that the host's press also presses (the level's pedals).</summary>
 	public static readonly List<KeyValuePair<Rect, GameObject>> PressAreas = new List<KeyValuePair<Rect, GameObject>> ();
 
+	/// <summary>An object at a local position under its parent (world position for a root).</summary>
 	public static GameObject Obj (string name, Transform parent = null, float x = 0, float y = 0, float z = 0)
 	{
 		GameObject go = new GameObject (name);
 		if (parent != null)
-			go.transform.parent = parent;
-		go.transform.position = new Vector3 (x, y, z);
+			go.transform.SetParent (parent, false);
+		go.transform.localPosition = new Vector3 (x, y, z);
 		return go;
 	}
 
