@@ -52,7 +52,7 @@ namespace LabCave
 			get { return Application.internetReachability != NetworkReachability.NotReachable; }
 		}
 
-		static void Phone (string line) { Console.WriteLine ("[phone] " + line); }
+		internal static void Phone (string line) { Console.WriteLine ("[phone] " + line); }
 
 		// ---- store ----
 
@@ -231,7 +231,7 @@ namespace AlleTro
 	{
 		public static Message Create (string title, string message)
 		{
-			Console.WriteLine ("[phone] " + title + ": " + message);
+			LabCave.Bridge.Phone (title + ": " + message);
 			return new Message ();
 		}
 	}
@@ -246,7 +246,7 @@ namespace AlleTro
 
 		public static Dialog Create (string title, string message, string yes, string no)
 		{
-			Console.WriteLine ("[phone] dialog: " + title + ": " + message + " [" + yes + " / " + no + "]");
+			LabCave.Bridge.Phone ("dialog: " + title + ": " + message + " [" + yes + " / " + no + "]");
 			Open = new Dialog { yes = yes, no = no };
 			return Open;
 		}
@@ -257,7 +257,7 @@ namespace AlleTro
 			Dialog d = Open;
 			if (d == null) return;
 			Open = null;
-			Console.WriteLine ("[phone] dialog answered: " + (result ? d.yes : d.no));
+			LabCave.Bridge.Phone ("dialog answered: " + (result ? d.yes : d.no));
 			Action<bool> a = d.OnComplete;
 			if (a != null) a (result);
 		}
