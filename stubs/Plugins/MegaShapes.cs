@@ -21,16 +21,14 @@ public class MegaSpline
 	public Vector3 PointAt (float d)
 	{
 		if (knots.Count == 0) return Vector3.zero;
-		Vector3 p = knots[0].p;
 		for (int i = 1; i < knots.Count; i++)
 		{
 			float seg = Vector3.Distance (knots[i - 1].p, knots[i].p);
 			if (d <= seg)
 				return Vector3.Lerp (knots[i - 1].p, knots[i].p, seg > 0f ? d / seg : 1f);
 			d -= seg;
-			p = knots[i].p;
 		}
-		return p;
+		return knots[knots.Count - 1].p;
 	}
 }
 

@@ -15,9 +15,9 @@ public class UniRate
 
 	public void RateIfNetworkAvailable ()
 	{
-		if (Application.internetReachability == NetworkReachability.NotReachable)
+		if (!LabCave.Bridge.IsConnected)
 			return;
-		System.Console.WriteLine ("[phone] open store page " + StorePage);
+		LabCave.Bridge.Phone ("open store page " + StorePage);
 		Application.OpenURL (StorePage);
 	}
 }
