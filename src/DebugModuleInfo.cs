@@ -18,6 +18,8 @@ public class DebugModuleInfo : MonoBehaviour
 
 	void Start ()
 	{
+		ps = FindObjectOfType<PatternSystem> ();
+		car = SingletonManager.Instance.carController;
 		// The object switches itself off at start, so Update and OnGUI only run once it is
 		// re-enabled.
 		gameObject.SetActive (false);

@@ -275,8 +275,9 @@ public class GUIController : MonoBehaviour
 	{
 		if (AppEventHandler.isiOSorAndroid)
 		{
-			// The handler unsubscribes itself on failure, but a success leaves it subscribed, so
-			// repeated calls can stack it.
+			// The handler unsubscribes itself on failure; it is taken off first, so repeated calls
+			// keep one handler.
+			LabCave.Bridge.OnShowMoreAppFailed -= OnFailedShowMoreApps;
 			LabCave.Bridge.OnShowMoreAppFailed += OnFailedShowMoreApps;
 			LabCave.Bridge.showMoreApps ();
 			SingletonManager.Instance.ShowingMoreGames = true;
@@ -288,6 +289,11 @@ public class GUIController : MonoBehaviour
 	{
 		LabCave.Bridge.OnShowMoreAppFailed -= OnFailedShowMoreApps;
 		LabCave.Bridge.showHZInterstitialAd ("main-menu");
+	}
+
+	void OnDestroy ()
+	{
+		LabCave.Bridge.OnShowMoreAppFailed -= OnFailedShowMoreApps;
 	}
 
 	public void SelectLevel_Button ()

@@ -79,7 +79,7 @@ public class MainMenuManager : MonoBehaviour
 	private string googlePlusWeb;
 	public GameObject restoreButton;
 
-	private static bool SocialChecked;
+	private bool SocialChecked;
 	
 	private void Awake() {
 		instance = this;
@@ -89,6 +89,7 @@ public class MainMenuManager : MonoBehaviour
 		#if UNITY_ANDROID
 		Bridge.OnShowMoreAppFailed -= OnFailedShowMoreApps;
 		#endif
+		Bridge.OnPackageInstalled -= checkPackageInstalled;
 	}
 
 	void Start() {
@@ -446,6 +447,7 @@ public class MainMenuManager : MonoBehaviour
 		
 		if(AppEventHandler.isiOSorAndroid){
 			#if UNITY_ANDROID
+			Bridge.OnShowMoreAppFailed -= OnFailedShowMoreApps;
 			Bridge.OnShowMoreAppFailed += OnFailedShowMoreApps;
 			#endif
 			Bridge.showMoreApps();

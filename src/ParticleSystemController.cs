@@ -63,6 +63,7 @@ public class ParticleSystemController : MonoBehaviour {
 	public void EnableNitro(float duration = 0){
 		accelerationParticles.enableEmission = false;
 		if(duration>0){
+			CancelInvoke();
 			DisableNitroSparks();
 			DisableNitroSmoke();
 		}
@@ -126,6 +127,7 @@ public class ParticleSystemController : MonoBehaviour {
 
 	public void DisableSmoke(){
 		SingletonManager.Instance.carController.onHighFuel-=DisableSmoke;
+		SingletonManager.Instance.carController.onLowFuel+=ToggleLowFuel;
 		accelerationParticles.enableEmission = false;
 		onLowFuelParticles.enableEmission = false;
 	}

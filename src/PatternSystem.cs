@@ -482,6 +482,7 @@ public class PatternSystem : MonoBehaviour {
 
     private void WillNeedToPlaceFuelPack()
     {
+        SingletonManager.Instance.carController.onHighFuel -= WillNeedToPlaceFuelPack;
         SingletonManager.Instance.carController.onLowFuel += PlacingFuelPack;
     }
 

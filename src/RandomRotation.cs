@@ -51,12 +51,12 @@ public class RandomRotation : MonoBehaviour {
         {
             // While turning, the front wheels steer up to 30 degrees at 30 degrees per second.
             // When stopped they turn back toward 0.
-            if ((rotation != 0f) && (wheel.localRotation.eulerAngles.y < 30f))
+            if ((rotation != 0f) && (Mathf.DeltaAngle(0f, wheel.localRotation.eulerAngles.y) < 30f))
             {
                 wheel.Rotate(new Vector3(0f, 30f * Time.deltaTime, 0f));
             }
 
-            if ((rotation == 0f) && (wheel.localRotation.eulerAngles.y > 0f))
+            if ((rotation == 0f) && (Mathf.DeltaAngle(0f, wheel.localRotation.eulerAngles.y) > 0f))
             {
                 wheel.Rotate(new Vector3(0f, -30f * Time.deltaTime, 0f));
             }

@@ -47,14 +47,13 @@ public class ScoreController : MonoBehaviour
 			if (SingletonManager.Instance.carController.backflips > 1)
 			{
 				SingletonManager.Instance.guiController.backflipLabel.text = "Double Backflip";
-				SingletonManager.Instance.guiController.backflipPointsLabel.text = "+300";
+				SingletonManager.Instance.guiController.backflipPointsLabel.text = "+" + SingletonManager.Instance.carController.backflips * 150;
 			} else
 			{
 				SingletonManager.Instance.guiController.backflipLabel.text = "Backflip";
 			}
 
-			// Two backflips add 300, matching the label; three or more add 450 but still show
-			// +300.
+			// Each backflip adds 150, as the label shows.
 			SingletonManager.Instance.scoreController.Score += SingletonManager.Instance.carController.backflips * 150;
 			backflip = true;
 			if (SingletonManager.Instance.carController.perfectLanding)

@@ -67,7 +67,7 @@ public class ScreenFadeInOut : MonoBehaviour
 					{
 						Application.LoadLevel(indexScene); //Load the next scene
 					}
-					else
+					else if(nextScene != null)
 					{
 						Application.LoadLevel(nextScene); //Load the next scene
 					}
@@ -136,6 +136,7 @@ public class ScreenFadeInOut : MonoBehaviour
 	public void FadeOut(string sceneName)
 	{
 		nextScene = sceneName;
+		indexScene = -1;
 		alpha = 0;
 		FadeOutWithoutReset();
 	}

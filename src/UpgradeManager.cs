@@ -478,7 +478,8 @@ public class UpgradeManager : MonoBehaviour {
 	public void LoadMultiplayerLevel(){
 		if (AppEventHandler.isiOSorAndroid) {
 			// The handler detaches itself when it runs, so one failure triggers one interstitial;
-			// repeated taps without a failure add the handler again each time.
+			// it is taken off first, so repeated taps without a failure keep one handler.
+			LabCave.Bridge.OnShowMoreAppFailed -= OnFailedShowMoreApps;
 			LabCave.Bridge.OnShowMoreAppFailed += OnFailedShowMoreApps;
 			LabCave.Bridge.showMoreApps();
 			// These flags are set right after the request without waiting for the page to show, so
@@ -492,6 +493,10 @@ public class UpgradeManager : MonoBehaviour {
 	{
 		LabCave.Bridge.OnShowMoreAppFailed -= OnFailedShowMoreApps;
 		LabCave.Bridge.showHZInterstitialAd("main-menu");
+	}
+
+	void OnDestroy(){
+		LabCave.Bridge.OnShowMoreAppFailed -= OnFailedShowMoreApps;
 	}
 
 	/// <summary>

@@ -100,10 +100,16 @@ public class LevelTests
 		Assert.Contains ("low: fuel icon pulsing, smoke, siren, a fuel pack ahead", Lv.Line ("fuel:"));
 		Assert.True (Look.Obj ("BlueLight").GetComponent<LensFlare> ().enabled);
 		Assert.Contains (" Siren", Lv.Line ("sounds:"));
+		int highFuelHandlers = Car.onHighFuel.GetInvocationList ().Length;
 		Lv.Drive (() => Car.CurrentFuel == Car.maxFuel, 20);
 		Lv.Step (2);
 		Assert.Equal ("fuel: " + Car.maxFuel + " of " + Car.maxFuel, Lv.Line ("fuel:"));
 		Assert.DoesNotContain (" Siren", Lv.Line ("sounds:"));
+		// Low again: the warnings come back, and the handlers waiting for high fuel do not pile up.
+		Car.CurrentFuel = 5;
+		Lv.Step (2);
+		Assert.Contains ("low: fuel icon pulsing, smoke, siren", Lv.Line ("fuel:"));
+		Assert.Equal (highFuelHandlers, Car.onHighFuel.GetInvocationList ().Length);
 		Look.NoExceptions ();
 	}
 
@@ -289,6 +295,9 @@ public class LevelTests
 		Assert.Same (back.GetComponent<BackVehicleController> ().shape, back.GetComponent<MegaPathFollow> ().target);
 		Assert.False (Look.Obj ("DebugModuleInfo").activeSelf);
 		Assert.Equal (LightShadows.None, Look.Obj ("Directional Light").GetComponent<Light> ().shadows);
+		// Switched on (as in the editor), the overlay reads the modules and the car without failing.
+		Look.Obj ("DebugModuleInfo").SetActive (true);
+		Lv.Step (2);
 		Look.NoExceptions ();
 	}
 }

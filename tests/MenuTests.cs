@@ -188,6 +188,7 @@ public class MenuTests
 	[Fact]
 	public void TheMenuDressingRuns ()
 	{
+		UnityEngine.Random.InitState (1);
 		World.Fresh ();
 		Transform balloon = Look.Obj ("Balloon").transform, searchLight = Look.Obj ("SearchLight").transform;
 		BurnWheel truck = UnityEngine.Object.FindObjectOfType<BurnWheel> ();
@@ -213,6 +214,27 @@ public class MenuTests
 		Assert.Equal (0.45f, viewport.rect.width, 3);
 		World.Run ("click MainMenuManager.EnableOptions_Button");
 		Assert.False (viewport.enabled);
+
+		// A car that stops turning steers its front wheels back to straight and leaves them there.
+		float[] stoppedAt = new float[cars.Length];
+		int settled = 0;
+		for (int f = 0; f < 30 / Host.FrameTime; f++)
+		{
+			Host.Step ();
+			for (int i = 0; i < cars.Length; i++)
+			{
+				if (cars [i].wheelSmokeLeft.enableEmission)
+					stoppedAt [i] = -1;
+				else if (stoppedAt [i] < 0)
+					stoppedAt [i] = Time.time;
+				else if (stoppedAt [i] > 0 && Time.time > stoppedAt [i] + 1.5f && Time.time < stoppedAt [i] + 3.9f)
+				{
+					Assert.InRange (Mathf.DeltaAngle (0, cars [i].frontWheels [0].localRotation.eulerAngles.y), -1f, 0.1f);
+					settled++;
+				}
+			}
+		}
+		Assert.True (settled > 0);
 		Look.NoExceptions ();
 	}
 }

@@ -34,7 +34,6 @@ public static class World
 	{
 		Host.Reset (PrefsPath);
 		ForgetPlayerData ();
-		SetStatic (typeof (MainMenuManager), "SocialChecked", false);
 		SetStatic (typeof (MainMenuManager), "instance", null);
 		SetStatic (typeof (AppEventHandler), "instance", null);
 		LabCave.Bridge.ResetForTest ();

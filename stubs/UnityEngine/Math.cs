@@ -207,6 +207,12 @@ namespace UnityEngine
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
         /// <summary>t wrapped into [0, length).</summary>
         public static float Repeat(float t, float length) => Clamp(t - (float)Math.Floor(t / length) * length, 0f, length);
+        /// <summary>The shortest turn from current to target, in (-180, 180].</summary>
+        public static float DeltaAngle(float current, float target)
+        {
+            float d = Repeat(target - current, 360f);
+            return d > 180f ? d - 360f : d;
+        }
 
         internal static string F1(float f) => f.ToString("F1", CultureInfo.InvariantCulture);
     }

@@ -1,6 +1,6 @@
 // Part of the stand-in for the Unity engine: MonoBehaviour (a script component) with Invoke and
 // coroutines. Both run on scaled game time (Time.time). Coroutines stop when their object is
-// deactivated or destroyed; Invoke calls survive deactivation and stop only on destroy, as in Unity.
+// deactivated or destroyed; Invoke calls survive deactivation and stop only on destroy or CancelInvoke, as in Unity.
 // `yield return null` (or any other value) resumes next frame, WaitForSeconds after its game seconds,
 // a Coroutine or IEnumerator when that one has finished.
 using System;
@@ -18,6 +18,9 @@ namespace UnityEngine
         {
             Invocations.list.Add(new Invocations.Call { owner = this, method = methodName, due = Time.After(time), seq = Invocations.seq++ });
         }
+
+        /// <summary>Drops every Invoke still waiting on this behaviour.</summary>
+        public void CancelInvoke() => Invocations.list.RemoveAll(c => ReferenceEquals(c.owner, this));
 
         public Coroutine StartCoroutine(IEnumerator routine) => Coroutines.Start(this, routine, null);
 
