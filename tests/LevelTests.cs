@@ -3,13 +3,13 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The level's jobs (J12–J21 and its part of J23), played through the host's input and clock.</summary>
+/// <summary>The level's jobs, played through the host's input and clock.</summary>
 public class LevelTests
 {
 	static SingletonManager S { get { return SingletonManager.Instance; } }
 	static CarController Car { get { return S.carController; } }
 
-	// J12: Play (the first time) fades into the level; the selected car is spawned with its upgrades;
+	// Play (the first time) fades into the level; the selected car is spawned with its upgrades;
 	// the countdown follows the fade, and after it a tap starts the run.
 	[Fact]
 	public void PlayFromTheMenuSpawnsTheSelectedCarWithItsUpgradesAndATapStartsTheRun ()
@@ -35,7 +35,7 @@ public class LevelTests
 		Look.NoExceptions ();
 	}
 
-	// J13: the right half drives, release coasts, the left half brakes then reverses; in the air the
+	// The right half drives, release coasts, the left half brakes then reverses; in the air the
 	// halves turn the car; the camera follows, the tutorial hides, the pedals fade after many presses.
 	[Fact]
 	public void TheScreenHalvesDriveBrakeReverseAndTurnTheCarInTheAir ()
@@ -69,7 +69,7 @@ public class LevelTests
 		Look.NoExceptions ();
 	}
 
-	// J14: the distance gives a point every 5 m (the ScoreController's coefficient); the HUD shows
+	// The distance gives a point every 5 m (the ScoreController's coefficient); the HUD shows
 	// points and coins, and the fuel bar its share of the tank in a red-to-green colour.
 	[Fact]
 	public void DrivingScoresTheDistanceAndTheHudShowsPointsCoinsAndFuel ()
@@ -89,7 +89,7 @@ public class LevelTests
 		Look.NoExceptions ();
 	}
 
-	// J15: driving on, the tank runs low: the icon pulses, smoke and siren start and a fuel pack is
+	// Driving on, the tank runs low: the icon pulses, smoke and siren start and a fuel pack is
 	// put ahead; driving through it fills the tank and stops the warnings.
 	[Fact]
 	public void LowFuelWarnsAndPlacesAFuelPackThatRefillsTheTank ()
@@ -113,7 +113,7 @@ public class LevelTests
 		Look.NoExceptions ();
 	}
 
-	// J16: coins count their value times the x2 multiplier, each floats its value up and rings a
+	// Coins count their value times the x2 multiplier, each floats its value up and rings a
 	// little higher in a quick row; a nitro pushes the car past its top speed for a while.
 	[Fact]
 	public void CoinsCountTwiceWithX2AndANitroBoostsTheCar ()
@@ -136,7 +136,7 @@ public class LevelTests
 		Look.NoExceptions ();
 	}
 
-	// J17: off the start module's lower end, more than a second in the air: air-time points and label
+	// Off the start module's lower end, more than a second in the air: air-time points and label
 	// (the truck, the four-wheel branch).
 	[Fact]
 	public void ALongJumpGivesAirTimePointsAndTheirLabel ()
@@ -152,7 +152,7 @@ public class LevelTests
 		Look.NoExceptions ();
 	}
 
-	// J18: an enemy costs life by speed, with hit particles, a sound and the rider's ragdoll; a crate
+	// An enemy costs life by speed, with hit particles, a sound and the rider's ragdoll; a crate
 	// is knocked away.
 	[Fact]
 	public void HittingAnEnemyCostsLifeAndThrowsTheRiderAndCratesAreKnockedAway ()
@@ -169,7 +169,7 @@ public class LevelTests
 		Look.NoExceptions ();
 	}
 
-	// J19: the track goes on: passed modules are recycled ahead, each joined to the end of the one
+	// The track goes on: passed modules are recycled ahead, each joined to the end of the one
 	// before, and the barricade follows the oldest one.
 	[Fact]
 	public void PassedModulesAreRecycledAheadEndToEnd ()
@@ -187,7 +187,7 @@ public class LevelTests
 		Look.NoExceptions ();
 	}
 
-	// J20: pause stops the game's time (the car, the fuel, the clock) until resume; the pause menu
+	// Pause stops the game's time (the car, the fuel, the clock) until resume; the pause menu
 	// switches the sound, restarts the level, or goes home.
 	[Fact]
 	public void PauseStopsGameTimeUntilResumeAndOffersSoundRestartAndHome ()
@@ -218,7 +218,7 @@ public class LevelTests
 		Look.NoExceptions ();
 	}
 
-	// J21: lost with a continue left: the offer counts down; the video restarts the level from the
+	// Lost with a continue left: the offer counts down; the video restarts the level from the
 	// checkpoint with the coins kept; lost again with none left, the score screen banks the coins.
 	[Fact]
 	public void AContinueByVideoRestartsFromTheCheckpointKeepingCoinsOnce ()
@@ -250,7 +250,7 @@ public class LevelTests
 		Look.NoExceptions ();
 	}
 
-	// J21: skipping the offer shows the score screen at once: coins and best score banked and saved,
+	// Skipping the offer shows the score screen at once: coins and best score banked and saved,
 	// the new best reported when signed in, an interstitial every third game; the score can be
 	// shared, and the coin shop opened from there.
 	[Fact]
@@ -280,7 +280,7 @@ public class LevelTests
 		Look.NoExceptions ();
 	}
 
-	// J23 (level): the back scroller slides while the car drives, the back vehicle follows its road and
+	// The back scroller slides while the car drives, the back vehicle follows its road and
 	// then the highway, the rider's animator is told to accelerate, the debug overlay hides itself and
 	// the light casts no shadows.
 	[Fact]

@@ -4,10 +4,10 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The main menu's jobs (J1, J2, J4, J5, J6, J8, J23) and their rules, played as the player types them.</summary>
+/// <summary>The main menu's jobs and their rules, played as the player types them.</summary>
 public class MenuTests
 {
-	// J1: the coins, the sound sprite, the social buttons and the music are up at once, the screen
+	// The coins, the sound sprite, the social buttons and the music are up at once, the screen
 	// fades in, and the camera goes from the first car to the saved one.
 	[Fact]
 	public void OpeningTheMenuShowsItsStateAndGlidesToTheSelectedCar ()
@@ -37,7 +37,7 @@ public class MenuTests
 		Look.NoExceptions ();
 	}
 
-	// J2: arrows, tap areas and swipes go round the four cars; the camera and the engine follow; a
+	// Arrows, tap areas and swipes go round the four cars; the camera and the engine follow; a
 	// locked car shows its store price instead of the play arrow.
 	[Fact]
 	public void BrowsingCarsMovesTheCameraAndSwitchesTheEngine ()
@@ -67,7 +67,7 @@ public class MenuTests
 			Assert.Equal (i == car, sounds.Contains ("Car" + i + "Engine"));
 	}
 
-	// J4: the first play goes through the fade to the level, later ones to the upgrade screen.
+	// The first play goes through the fade to the level, later ones to the upgrade screen.
 	[Fact]
 	public void PlayGoesToTheLevelTheFirstTimeAndToTheUpgradesAfterwards ()
 	{
@@ -84,7 +84,7 @@ public class MenuTests
 		Assert.Equal ("CarUpgrades", Host.SceneName);
 	}
 
-	// J5: options open over the menu (top bar gone), switch the sound off (music muted, sprite
+	// Options open over the menu (top bar gone), switch the sound off (music muted, sprite
 	// switched) and on again, and close.
 	[Fact]
 	public void OptionsOpenSwitchTheSoundAndClose ()
@@ -104,7 +104,7 @@ public class MenuTests
 		Look.NoExceptions ();
 	}
 
-	// J5 rule: sound off reaches the next scene's sources and is still off after a restart.
+	// Sound off reaches the next scene's sources and is still off after a restart.
 	[Fact]
 	public void SoundOffIsAppliedToTheNextSceneAndSurvivesARestart ()
 	{
@@ -124,7 +124,7 @@ public class MenuTests
 		Look.NoExceptions ();
 	}
 
-	// J6: feedback mail, rating page, more games (an ad when the page fails), the leaderboard
+	// Feedback mail, rating page, more games (an ad when the page fails), the leaderboard
 	// through the sign-in dialog; restore is not offered in the Android build.
 	[Fact]
 	public void OptionsExtrasReachThePhone ()
@@ -158,7 +158,7 @@ public class MenuTests
 		Assert.Null (AlleTro.Dialog.Open);
 	}
 
-	// J8: a social button opens its page; online it disappears for good and pays once on the way
+	// A social button opens its page; online it disappears for good and pays once on the way
 	// back; offline it pays nothing and stays.
 	[Fact]
 	public void SocialButtonsPayOnceWhenOnlineAndStayHiddenAfterARestart ()
@@ -182,7 +182,7 @@ public class MenuTests
 		Look.NoExceptions ();
 	}
 
-	// J23 (menu): turntable cars smoke only while turning, the burnout truck rocks and spins its
+	// Turntable cars smoke only while turning, the burnout truck rocks and spins its
 	// wheels, props oscillate, shadows are off, the logo suits a 16:9 screen, the debug object
 	// hides, the viewport camera crops to its markers while the main panel is up.
 	[Fact]

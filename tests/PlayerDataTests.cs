@@ -3,7 +3,7 @@ using Xunit;
 
 public class PlayerDataTests
 {
-	// J22: what SaveData writes is what a new SingletonManager reads back after the prefs stand-in
+	// What SaveData writes is what a new SingletonManager reads back after the prefs stand-in
 	// is reloaded from its file (a restart).
 	[Fact]
 	public void SavedDataSurvivesARestart ()

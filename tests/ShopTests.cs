@@ -1,12 +1,12 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Buying cars and coins (J3, J7): the store answers unpaid unless a test makes it pay.</summary>
+/// <summary>Buying cars and coins: the store answers unpaid unless a test makes it pay.</summary>
 public class ShopTests
 {
 	const string Id = "com.om.downhill.super.bike.racing.";
 
-	// J3: on a locked car Play asks the store for it; unpaid, the car stays locked. Unlock all is
+	// On a locked car Play asks the store for it; unpaid, the car stays locked. Unlock all is
 	// greyed out because the menu's Start marks every car owned.
 	[Fact]
 	public void PlayOnALockedCarAsksTheStoreWhichAnswersUnpaid ()
@@ -22,7 +22,7 @@ public class ShopTests
 		Look.NoExceptions ();
 	}
 
-	// J7: pack prices come from the store once it answers (BUY before), pack sizes from the scene;
+	// Pack prices come from the store once it answers (BUY before), pack sizes from the scene;
 	// a rewarded video pays the free coins, no video offline.
 	[Fact]
 	public void TheCoinShopShowsStorePricesAndPaysFreeCoinsForAVideo ()

@@ -1,10 +1,10 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The upgrade screen (J9, J10, J11) and the rules of buying an upgrade.</summary>
+/// <summary>The upgrade screen and the rules of buying an upgrade.</summary>
 public class UpgradeTests
 {
-	// J9: the screen shows the selected car's levels, the next prices (dashes at the cap), the
+	// The screen shows the selected car's levels, the next prices (dashes at the cap), the
 	// coins, and x2 as done when owned.
 	[Fact]
 	public void TheUpgradeScreenShowsTheSelectedCarsState ()
@@ -27,7 +27,7 @@ public class UpgradeTests
 		Look.NoExceptions ();
 	}
 
-	// J10 and the price rule: an upgrade from level n costs prices[n]; coins paid, level up, saved.
+	// An upgrade from level n costs prices[n]; coins paid, level up, saved.
 	[Fact]
 	public void BuyingAnUpgradePaysItsLevelsPriceAndSaves ()
 	{
@@ -91,7 +91,7 @@ public class UpgradeTests
 		Assert.Equal (5, SingletonManager.Instance.CoinsEarned);
 	}
 
-	// J11 (and J7 on this screen): the shop panel (free coins refresh this screen's label), more
+	// The shop panel (free coins refresh this screen's label), more
 	// games, back to the menu (the kept objects stay single), and on to the level.
 	[Fact]
 	public void TheUpgradeScreenLeadsToTheShopTheMenuTheLevelAndMoreGames ()
