@@ -46,7 +46,7 @@ public class CamMovement : MonoBehaviour {
 		cameraFocusParent.SetParent(carTransform);
 		// The focus parent is attached to the car with a fixed local offset, so it moves with the
 		// car.
-		cameraFocusParent.localPosition = new Vector3(0,0,0) + new Vector3(3, 4, 8);
+		cameraFocusParent.localPosition = new Vector3(3, 4, 8);
 		specialAreaActivator.gameObject.SetActive (true);
 	}
 

@@ -49,7 +49,7 @@ public class Coin : PickableItem
             SingletonManager.Instance.levelController.Coins += value * SingletonManager.Instance.X2Multiplier;
 
             //Instancio un GameObject de texto en la posición de la moneda que muestre su valor
-            GameObject newCoinValueText = (GameObject)Instantiate(coinValueText, transform.position, Quaternion.identity);
+            GameObject newCoinValueText = Instantiate(coinValueText, transform.position, Quaternion.identity);
             //Cambio la CoinValue de la moneda instanciada
             newCoinValueText.GetComponent<CoinValueText>().CoinValue = value * SingletonManager.Instance.X2Multiplier;
         }

@@ -179,14 +179,14 @@ public class GUIController : MonoBehaviour
 		SingletonManager.Instance.audioManager.Play (continueGameSound, Vector3.zero, false);
 		// Deadline measured with timeSinceLevelLoad, which stops while timeScale is 0, so pausing
 		// also pauses the countdown.
-		float totalTime = Time.timeSinceLevelLoad + continueGameCDTime;
+		float endTime = Time.timeSinceLevelLoad + continueGameCDTime;
 
-		while (Time.timeSinceLevelLoad < totalTime)
+		while (Time.timeSinceLevelLoad < endTime)
 		{
-			float currentSeconds = totalTime - Time.timeSinceLevelLoad;
+			float currentSeconds = endTime - Time.timeSinceLevelLoad;
 			// Fraction of time left, from 1 down to 0; with a continueGameCDTime of 5 and 2
 			// seconds gone the bar reads 0.6.
-			continueGameProgressBar.value = (totalTime - Time.timeSinceLevelLoad)/continueGameCDTime;
+			continueGameProgressBar.value = currentSeconds/continueGameCDTime;
 			yield return new WaitForSeconds (0);
 		}
 		continueGameProgressBar.enabled = false;
@@ -330,9 +330,9 @@ public class GUIController : MonoBehaviour
 		ingameCoinsLabel.text = SingletonManager.Instance.levelController.Coins.ToString ("0");
 		ingamePointsLabel.text = SingletonManager.Instance.scoreController.Score.ToString ("0");
 
-		// Multiplying by 1f forces float division; 30 of 120 fuel gives 0.25, which also sets the
-		// red-to-green bar colour.
-		fuelProgressBar.value = SingletonManager.Instance.carController.CurrentFuel * 1f / SingletonManager.Instance.carController.maxFuel;
+		// Fraction of fuel left; 30 of 120 fuel gives 0.25, which also sets the red-to-green bar
+		// colour.
+		fuelProgressBar.value = SingletonManager.Instance.carController.CurrentFuel / SingletonManager.Instance.carController.maxFuel;
 		fuelProgressBar.foregroundWidget.color = Color.Lerp (Color.red, Color.green, fuelProgressBar.value);
 	}
 
@@ -481,9 +481,9 @@ public class GUIController : MonoBehaviour
 
 	void CheckIfTutorialIsNeed ()
 	{
-		// The bool cast uses Unity's null check; when the reference is missing, the warning is
+		// The check uses Unity's null rules; when the reference is missing, the warning is
 		// logged and the SetActive below still throws.
-		if (!(bool)tutorialSprites)
+		if (!tutorialSprites)
 		{
 			Debug.LogWarning ("Los sprites de los tutoriales no estan añadidos");
 		}
@@ -529,7 +529,6 @@ public class GUIController : MonoBehaviour
 
 	public void OnClickScoreShare ()
 	{
-		int formattedScore = SingletonManager.Instance.scoreController.Score;
-		LabCave.Bridge.startShareIntent ("Share your score", "Check out my score! Try to beat my " + formattedScore + " points in #DownhillSuperBikeRacing. Download now!");
+		LabCave.Bridge.startShareIntent ("Share your score", "Check out my score! Try to beat my " + SingletonManager.Instance.scoreController.Score + " points in #DownhillSuperBikeRacing. Download now!");
 	}
 }

@@ -249,12 +249,12 @@ public class LevelController : MonoBehaviour
 
 	public void DestroyCheckPointController ()
 	{
-		if ((bool)SingletonManager.Instance.checkPointController)
+		if (SingletonManager.Instance.checkPointController)
 		{
 			SingletonManager.Instance.checkPointController.DestroyController ();
 		}
 
-		if ((bool)SingletonManager.Instance.scoreController)
+		if (SingletonManager.Instance.scoreController)
 		{
 			SingletonManager.Instance.scoreController.DestroyController ();
 		}

@@ -17,7 +17,7 @@ public class MainMenuSoundController : MonoBehaviour
 		for(int i = 0; i < engineSources.Length; i++)
 			engineSources[i].enabled = false;
 		
-		TweenVolume tws = engineSources[indexCar].GetComponent<TweenVolume>() as TweenVolume ;
+		TweenVolume tws = engineSources[indexCar].GetComponent<TweenVolume>();
 		tws.ResetToBeginning();
 		tws.PlayForward();
 

@@ -444,8 +444,7 @@ public class PatternSystem : MonoBehaviour {
 
     private void PlaceNitro(Transform mdl)
     {
-        int num = Random.Range(0, 100);
-        if (num < percentToPlaceNitro)
+        if (Random.Range(0, 100) < percentToPlaceNitro)
         {
             mdl.GetComponent<Module>().EnableNitro();
         }
