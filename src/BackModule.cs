@@ -18,9 +18,9 @@ public class BackModule : MonoBehaviour
 
 	void GetFinalKnotPoint()
 	{
-		// Takes the first spline's last knot; a spline with no knots makes n -1 and the lookup
-		// throws.
-		int n = line.splines[0].knots.Count - 1; 
-		finalKnotPos = line.splines[0].knots[n].p;
+		// Takes the first spline's last knot; a spline with no knots makes finalKnotIndex -1 and
+		// the lookup throws.
+		int finalKnotIndex = line.splines[0].knots.Count - 1; 
+		finalKnotPos = line.splines[0].knots[finalKnotIndex].p;
 	}
 }

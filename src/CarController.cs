@@ -95,7 +95,7 @@ public class CarController : MonoBehaviour {
 	bool accelerating;
 	bool reversing;
 	bool hasNitro;
-	float nitroDuration;
+	float nitroEndTime;
 	float nitroXForce;
 
 	//El tiempo en el aire del auto
@@ -139,7 +139,7 @@ public class CarController : MonoBehaviour {
 
 	//El tiempo para determinar si se hizo un aterrizaje perfecto
 	public bool perfectLanding;
-	int elapsedTimeForPerfectLanding;
+	int firstWheelTouchTick;
 
 	//Varables para desactivar los wheelsColliders cuando se sale de la pantalla del top
 	public Animator anim;
@@ -652,14 +652,14 @@ public class CarController : MonoBehaviour {
 				if (currentWheelsPlace == wheelsPlace.flying && airTime > timeBeforeLanding)
 				{
 					checkIfBackFlip ();
-					perfectLanding = airTimeForPerfectLanding > 1 && elapsedTimeForPerfectLanding == 0;
+					perfectLanding = airTimeForPerfectLanding > 1 && firstWheelTouchTick == 0;
 					onLanding ();
 				}
 
 				currentWheelsPlace = wheelsPlace.grounded;
 
 				//Check if its a perfect landing
-				if(airTimeForPerfectLanding > 1 && elapsedTimeForPerfectLanding == 0)
+				if(airTimeForPerfectLanding > 1 && firstWheelTouchTick == 0)
 				{
 					perfectLanding = true;
 					if(numOfBackFlips > 0){
@@ -671,7 +671,7 @@ public class CarController : MonoBehaviour {
 				// If one wheel touched first, the other must follow within 20 ms of tick count to
 				// still count as perfect; the short delays keep label timing close to the direct
 				// case.
-				if(Environment.TickCount - elapsedTimeForPerfectLanding < 20 && airTimeForPerfectLanding > 1){
+				if(Environment.TickCount - firstWheelTouchTick < 20 && airTimeForPerfectLanding > 1){
 					perfectLanding = true;
 					if(numOfBackFlips > 0){
 						Invoke("showLabels",1.2f);
@@ -685,7 +685,7 @@ public class CarController : MonoBehaviour {
 				airTime = 0;
 				airTimeForPerfectLanding = 0;
 				totalRotation = 0;
-				elapsedTimeForPerfectLanding = 0;
+				firstWheelTouchTick = 0;
 			}
 			else
 			{
@@ -695,7 +695,7 @@ public class CarController : MonoBehaviour {
 					perfectLanding = false;
 					// The first single-wheel touch stamps the tick count, which the both-wheels
 					// branch compares against to allow a near-simultaneous landing.
-					elapsedTimeForPerfectLanding = Environment.TickCount;
+					firstWheelTouchTick = Environment.TickCount;
 					onLanding ();
 					currentWheelsPlace = wheelsPlace.other;
 				}
@@ -825,9 +825,8 @@ public class CarController : MonoBehaviour {
 	///<summary> Este es el método principal pero con duración</summary>
 	public void ApplyNitro (float _nitroDuration, float _nitroXForce, bool playParticles = true)
 	{
-		// nitroDuration holds an absolute end time, not a length, and CheckNitro compares it
-		// against Time.time.
-		nitroDuration = _nitroDuration + Time.time;
+		// CheckNitro compares the end time against Time.time.
+		nitroEndTime = _nitroDuration + Time.time;
 		nitroXForce = _nitroXForce;
 		hasNitro = true;
 		if (playParticles) 
@@ -841,7 +840,7 @@ public class CarController : MonoBehaviour {
 	public void ApplyNitro (float _nitroXForce, bool playParticles = true)
 	{
 		// The short form boosts for only 0.1 s, a few physics steps of impulse.
-		nitroDuration = Time.time + 0.1f;
+		nitroEndTime = Time.time + 0.1f;
 		nitroXForce = _nitroXForce;
 		hasNitro = true;
 		if(playParticles)
@@ -856,7 +855,7 @@ public class CarController : MonoBehaviour {
 	{
 		if (hasNitro) 
 		{
-			if (Time.time < nitroDuration) 
+			if (Time.time < nitroEndTime) 
 			{
 				// An impulse is added every physics step until the end time, so the total push
 				// grows with both force and duration.
@@ -1065,7 +1064,7 @@ public class CarController : MonoBehaviour {
 	{
 		if (Ragdoll)
 		{
-			GameObject ragdoll = Instantiate(Ragdoll, transform.position, transform.rotation) as GameObject;
+			GameObject ragdoll = Instantiate(Ragdoll, transform.position, transform.rotation);
 			// The force is applied to the first child Rigidbody found, throwing the rider up,
 			// forward and out of the play plane.
 			ragdoll.GetComponentInChildren<Rigidbody>().AddForce(new Vector3(10000, 10000, -20000));

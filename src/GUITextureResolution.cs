@@ -10,18 +10,18 @@ public class GUITextureResolution : MonoBehaviour {
 	void Start () {
 
         texture = transform.GetComponent<UITexture>();
-        float width = 0;
+        float aspectRatio = 0;
         // The ratio is always the long side over the short side, so portrait and landscape screens
         // choose the same texture.
         if(Screen.height > Screen.width){
-        width = (float)Screen.height / Screen.width;
+        aspectRatio = (float)Screen.height / Screen.width;
         }
         else{
-        width = (float)Screen.width / Screen.height;
+        aspectRatio = (float)Screen.width / Screen.height;
         }
         // A ratio of 1.5 or more (for example 16:9 gives about 1.78) uses the iPhone texture;
         // squarer screens such as 4:3 (about 1.33) use the iPad one.
-        if(width >= 1.5)
+        if(aspectRatio >= 1.5)
         {
          texture.mainTexture = iphoneTexture;
         }

@@ -68,9 +68,9 @@ public class MainMenuManager : MonoBehaviour
 	private bool twitterInstalled;
 	private bool facebookInstalled;
 	private bool googlePlusInstalled;
-	private string facebookURL = "com.facebook.katana";
-	private string twitterURL = "com.twitter.android";
-	private string googlePlusURL = "com.google.android.apps.plus";
+	private string facebookPackage = "com.facebook.katana";
+	private string twitterPackage = "com.twitter.android";
+	private string googlePlusPackage = "com.google.android.apps.plus";
 	private string facebookURI;
 	private string facebookWeb;
 	private string twitterURI;
@@ -516,7 +516,7 @@ public class MainMenuManager : MonoBehaviour
 
 			//si aún no se ha comprobado, se lanza a consultar la petición al nativo
 			if(!SocialChecked){
-				Bridge.CheckIsPackageInstalled(facebookURL);
+				Bridge.CheckIsPackageInstalled(facebookPackage);
 			}
 		} else {
 
@@ -531,7 +531,7 @@ public class MainMenuManager : MonoBehaviour
 
 			//si aún no se ha comprobado, se lanza a consultar la petición al nativo
 			if(!SocialChecked){
-				Bridge.CheckIsPackageInstalled(twitterURL);
+				Bridge.CheckIsPackageInstalled(twitterPackage);
 			}
 		} else {
 			
@@ -545,7 +545,7 @@ public class MainMenuManager : MonoBehaviour
 
 			//si aún no se ha comprobado, se lanza a consultar la petición al nativo
 			if(!SocialChecked){
-				Bridge.CheckIsPackageInstalled(googlePlusURL);
+				Bridge.CheckIsPackageInstalled(googlePlusPackage);
 			}
 		} else {
 			
@@ -558,11 +558,11 @@ public class MainMenuManager : MonoBehaviour
 	
 	private void checkPackageInstalled(string packageName, bool result){
 
-		if (packageName == facebookURL) {
+		if (packageName == facebookPackage) {
 			facebookInstalled = result;
-		}else if (packageName == twitterURL) {
+		}else if (packageName == twitterPackage) {
 			twitterInstalled = result;
-		}else if (packageName == googlePlusURL) {
+		}else if (packageName == googlePlusPackage) {
 			googlePlusInstalled = result;
 		}
 	}

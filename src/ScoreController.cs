@@ -35,11 +35,11 @@ public class ScoreController : MonoBehaviour
 		bool perfectLanding = false;
 		bool backflip = false;
 		// The cast applies to AirTime before multiplying, so 1.9 s at 100 points gives 100.
-		int airTime = (int)SingletonManager.Instance.carController.AirTime * airTimePoints;
-		SingletonManager.Instance.guiController.airTimePointsLabel.text = "+" + airTime.ToString ();
+		int airTimeScore = (int)SingletonManager.Instance.carController.AirTime * airTimePoints;
+		SingletonManager.Instance.guiController.airTimePointsLabel.text = "+" + airTimeScore.ToString ();
 		SingletonManager.Instance.guiController.backflipPointsLabel.text = "+150";
 		SingletonManager.Instance.guiController.perfectLandingPointsLabel.text = "+50";
-		SingletonManager.Instance.scoreController.Score += airTime;
+		SingletonManager.Instance.scoreController.Score += airTimeScore;
 
 		if (SingletonManager.Instance.carController.backflips > 0)
 		{
@@ -84,11 +84,11 @@ public class ScoreController : MonoBehaviour
 		if (actualCarPosition > lastCarPosition)
 		{
 			lastCarPosition = actualCarPosition;
-			int pointCounter = (int)lastCarPosition - startCarPosition;
+			int distance = (int)lastCarPosition - startCarPosition;
 
 			// A point is added each time the distance crosses a multiple of the coefficient;
 			// canAddPoints stops a single multiple from counting twice over several frames.
-			if (pointCounter % gainPointsCoefficient == 0)
+			if (distance % gainPointsCoefficient == 0)
 			{
 				if (canAddPoints)
 				{

@@ -53,11 +53,11 @@ public class SoundController : MonoBehaviour {
 		currentPitch = idlePitch;
 		nextPitch = idlePitch;
 
-		LevelController levelcontrollerParent = FindObjectOfType<LevelController>();
-		levelcontrollerParent.onLoseGame += DestroySoundEngine;
+		LevelController levelController = FindObjectOfType<LevelController>();
+		levelController.onLoseGame += DestroySoundEngine;
 
-		CarController carControllerParent = GetComponent<CarController>();
-		carControllerParent.onLanding += PlayLandingSound;
+		CarController carController = GetComponent<CarController>();
+		carController.onLanding += PlayLandingSound;
 
 		GUIController gui = FindObjectOfType<GUIController>();
 		gui.pauseAction += PauseSound;
